@@ -1,0 +1,15 @@
+#region
+
+using System;
+
+#endregion
+
+[Serializable]
+public struct TrafficStattisticsParams
+{
+    #region Parameters
+
+    public string lbSelectedCounters;
+
+    #endregion
+}

@@ -1,0 +1,15 @@
+#region
+
+
+#endregion
+
+namespace GalleTia.Portal.Infrastructure
+{
+    public enum MessageType
+    {
+        Empty,
+        Error,
+        Warning,
+        Information
+    }
+}

@@ -1,0 +1,12 @@
+#region
+
+#endregion
+
+namespace GalleTia.Portal.Common
+{
+    public enum ContentRatingMessageType
+    {
+        All,
+        Blocked
+    }
+}

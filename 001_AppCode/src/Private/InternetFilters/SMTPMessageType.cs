@@ -1,0 +1,13 @@
+#region
+
+#endregion
+
+namespace GalleTia.Portal.Common
+{
+    public enum SMTPMessageType
+    {
+        All,
+        Filtered,
+        Sended
+    }
+}

@@ -1,0 +1,13 @@
+#region
+
+#endregion
+
+namespace GalleTia.Portal.Common.Traffic
+{
+    public enum GroupingType
+    {
+        Absent,
+        Day,
+        Hour
+    }
+}

@@ -1,0 +1,122 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+namespace GalleTia.Portal.UI.Controls
+{
+    [ValidationProperty("TimeDisabled")]
+    public partial class DateTimePeriod0 : System.Web.UI.UserControl
+    {
+        bool _TimeDisabled = false; 
+
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+
+            txtDateStart.Text = DateTime.Now.ToString("d");
+            txtDateEnd.Text = DateTime.Now.AddDays(1).ToString("d");
+            mtbTimeStart.Text = "00:00";
+            mtbTimeEnd.Text = "00:00";
+            tbDay.Text = txtDateStart.Text;
+        }
+
+        protected DateTime GetDateTime(TextBox txtBox, eWorld.UI.MaskedTextBox mtBox)
+        {
+            DateTime res;
+            if (!DateTime.TryParse(txtBox.Text, out res))
+                throw new Exception(Resources.tiportal.Form_DateError);
+
+            int pos = mtBox.Text.IndexOf(':');
+            if (pos != -1)
+            {
+                double h, m;
+                if (!double.TryParse(mtBox.Text.Substring(0, pos), out h))
+                    throw new Exception(Resources.tiportal.Form_TimeError);
+                if (!double.TryParse(mtBox.Text.Substring(pos + 1), out m))
+                    throw new Exception(Resources.tiportal.Form_TimeError);
+                if (h > 23 || m > 59)
+                    throw new Exception(Resources.tiportal.Form_TimeError);
+                if (h > 0)
+                    res = res.AddHours(h);
+                if (m > 0)
+                    res = res.AddMinutes(m);
+            }
+            else
+              throw new Exception(Resources.tiportal.Form_TimeError);
+
+            return res;
+        }
+
+        protected void SetDateTime(TextBox txtBox, eWorld.UI.MaskedTextBox mtBox, DateTime value)
+        {
+            txtBox.Text = value.ToShortDateString();
+            mtBox.Text = value.Hour.ToString("d2") + ":" + value.Minute.ToString("d2");
+        }
+
+        public DateTime Start
+        {
+            get { return GetDateTime(txtDateStart, mtbTimeStart); }
+            set { SetDateTime(txtDateStart, mtbTimeStart, value); }
+        }
+
+        public DateTime End
+        {
+            get { return GetDateTime(txtDateEnd, mtbTimeEnd); }
+            set { SetDateTime(txtDateEnd, mtbTimeEnd, value); }
+        }
+
+        public bool TimeDisabled
+        {
+            get { return _TimeDisabled; }
+            set { _TimeDisabled = value;
+                    if (_TimeDisabled) 
+                    {
+                        mtbTimeStart.Enabled = false;
+                        mtbTimeEnd.Enabled = false;
+                    }
+                    else 
+                    {
+                        mtbTimeStart.Enabled = true;
+                        mtbTimeEnd.Enabled = true;
+                    }
+                }
+        }
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+          if (IsPostBack)
+            return;
+
+          lblDateStart.Text += ":";
+          lblDateEnd.Text += ":";
+        }
+
+        protected void Period_ServerValidate(object source, ServerValidateEventArgs args)
+        {
+            DateTime dstart, dend;
+
+            try
+            {
+                dstart = this.Start;
+                dend = this.End;
+            }
+            catch (Exception ex)
+            {
+                cvPeriod.ErrorMessage = ex.Message;
+                args.IsValid = false;
+                return;
+            }
+
+            if (dstart >= dend)
+            {
+                cvPeriod.ErrorMessage = Resources.tiportal.Form_DateError;
+                args.IsValid = false;
+            }
+        }
+
+    }
+}
