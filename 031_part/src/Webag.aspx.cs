@@ -14,7 +14,7 @@ public partial class WebAg : System.Web.UI.Page
         StringBuilder strBuilder = new StringBuilder("");
         strBuilder.Append("win = window.open('/user/tiagent.xml?Request=0&amp;RespAll=1&amp;RespHint=1', '_blank', 'resizable=yes,scrollbars=yes,status=no,toolbar=no,directories=no,menubar=no,width=450,height=250,left=100,top=100');");
         strBuilder.Append("   if (!win) alert('" + Resources.tiportal.Form_PopupBlockedMes + "');");        
-        strBuilder.Append("   loc_len = location.href.length;   location.href = location.href.substring(0, loc_len - 10) + 'default.aspx'; ");      
+        strBuilder.Append("   loc_len = location.href.length;   location.href = location.href.substring(0, loc_len - 10) + 'Default.aspx'; ");      
 
         Page.ClientScript.RegisterStartupScript(GetType(), "LoadWinFunc", strBuilder.ToString(), true);
     }

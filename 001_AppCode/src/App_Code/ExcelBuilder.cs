@@ -7,7 +7,6 @@ using System.Web.UI;
 using TIDataObjects;
 using GalleTia.WA.Classes;
 using System.Data.SqlTypes;
-using GalleTia.Portal.Resources;
 using GalleTia.WA.Configuration;
 using TIObjects.Users;
 using Resources;

@@ -392,7 +392,7 @@ namespace TIDataObjects
 
         }
 
-        protected override String GetSQL(String sortExpression, Int32 startRowIndex, Int32 maximumRows, TIPortal.TIBasicDataObject sender)
+        protected override String GetSQL(String sortExpression, Int32 startRowIndex, Int32 maximumRows, TIDataObjects.TIBasicDataObject sender)
         {
             string op = converter.GetOpeningBracket();
             string cl = converter.GetClosingBracket();

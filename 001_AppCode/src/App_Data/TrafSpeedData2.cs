@@ -121,7 +121,7 @@ namespace TIDataObjects
             string newGuid = liSelGr.Attributes["VirtCntGuid"];
             string strQuery;
             strQuery = "\r\n                 Select \r\n                    '" + newGuid + "' as Guid, Time, SUM(RxBytes)as RxBytes, SUM(TxBytes) as TxBytes, SUM(CacheBytes) as CacheBytes, \r\n                    SUM(RxMailBytes) as RxMailBytes, SUM(TxMailBytes) as TxMailBytes \r\n                 from \r\n                    (";
-            if ((newGuid == TrafParamUI.strAllGrGuid) || (newGuid == TrafParamUI.strAllClGuid))
+            if ((newGuid == TrafParamUI.AllGroupGuid) || (newGuid == TrafParamUI.AllClientGuid))
             {
                 if (TIIdentity.Current.PermLevel == APIPermLevel.Administrator)
                 {

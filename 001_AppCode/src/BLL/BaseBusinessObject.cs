@@ -38,6 +38,11 @@ namespace GalleTia.Portal.BLL
             return itemCounts;
         }
 
+        protected void FillReportCaption(BaseDataProvider dataObject, string title, DateTime startDate, DateTime endDate)
+        {
+            FillReportCaption(dataObject, title, startDate, endDate, null);
+        }
+
         protected void FillReportCaption(BaseDataProvider dataObject, string title, DateTime startDate, DateTime endDate, string unit)
         {
             this.Caption = new ReportCaption(title, startDate, endDate, unit, dataObject.GetDBType() == TrafInsp.APIDBType.MSSQL);

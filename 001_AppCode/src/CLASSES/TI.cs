@@ -121,7 +121,7 @@ namespace TIPortal
 
         /// <param name="strTariff">name of tariff</param>
         /// <param name="strAttrArr">names must be Atrributes of the DataBase</param>
-        public static string[] GetDBTariffAttr(string strTariff, string[] strAttrArr)
+        public static string[] GetDBTariffAttr(string strTariff, params string[] strAttrArr)
         {
             StringReader xmlSR = null;
 

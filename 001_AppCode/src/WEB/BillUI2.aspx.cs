@@ -85,7 +85,7 @@ namespace TIPortal
 
         protected void FillElements(BasePages.BasePage basePage)
         {
-            if (!(IsUserRep ? this.TI.IsUser() : this.TI.IsAdmin()))
+            if (!(IsUserRep ? TIPortal.TI.IsUser() : TIPortal.TI.IsAdmin()))
             {
                 PageUI.PutNoInfo(this.lblNoInfo);
                 this.divCntx.Visible = false;

@@ -178,7 +178,7 @@ namespace TIPortal
             Validate();
             if (this.IsValid)
             {
-                this.gvRepProxy.PageSize = TIPortal.MainProfile.RowsPerPage;
+                this.gvRepProxy.PageSize = MainProfile.RowsPerPage;
                 this._pnl.Visible = true;
                 this.DataBind();
             }

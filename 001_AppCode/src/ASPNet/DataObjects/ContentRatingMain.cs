@@ -9,7 +9,6 @@ using GalleTia.Portal.Common.Enums;
 using GalleTia.Portal.Common;
 using GalleTia.Portal.Common.CommonWeb;
 using GalleTia.Portal.Common.CommonWeb.Exceptions;
-using GalleTia.Portal.Common.Resources;
 using GalleTia.Portal.DAL.Converters;
 
 namespace GalleTia.Portal.BLL.ContentRating

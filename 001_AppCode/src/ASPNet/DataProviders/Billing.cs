@@ -6,7 +6,6 @@ using GalleTia.Portal.Common.CommonWeb;
 using GalleTia.Portal.Common.CommonWeb.Session;
 using GalleTia.Portal.Common.Enums;
 using GalleTia.Portal.Common.Parameters;
-using GalleTia.Portal.Common.Resources;
 using GalleTia.Portal.Common.CommonWeb.Exceptions;
 using TrafInsp;
 using TIPortal;

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Web.UI.WebControls;
 using TIObjects.Users;
 using GalleTia.WA.Configuration;
-using GalleTia.Portal.Resources;
 using System.IO;
 using System.Data;
 using TIDataObjects;

@@ -78,7 +78,7 @@ namespace TIDataObjects
         {
             string strVirtGuid = liSelGr.Attributes["VirtCntGuid"];
             string query = "Select '" + strVirtGuid + string.Format("' as GUID, {0}Interval{1}, SUM(RxBytes)as RxBytes, SUM(TxBytes) as TxBytes, SUM(CacheBytes) as CacheBytes, SUM(RxMailBytes) as RxMailBytes, SUM(TxMailBytes) as TxMailBytes, SUM(BillTraffic) as BillTraffic, SUM(MoneyTraffic) as MoneyTraffic from (", _dc.GetOpeningBracket(), _dc.GetClosingBracket());
-            if ((strVirtGuid == TIPortal.TrafParamUI.strAllGrGuid || strVirtGuid == TIPortal.TrafParamUI.strAllClGuid) && TrafInsp.TIIdentity.Current.PermLevel == TrafInsp.APIPermLevel.PL_Manager)
+            if ((strVirtGuid == TIPortal.TrafParamUI.AllGroupGuid || strVirtGuid == TIPortal.TrafParamUI.AllClientGuid) && TrafInsp.TIIdentity.Current.PermLevel == TrafInsp.APIPermLevel.PL_Manager)
                 IsNoGuidFilter = true;
             query += GetClientsQuery(liSelGr.Value, 2, _dc);
             query += string.Format(") as L2 group by {0}Interval{1}", _dc.GetOpeningBracket(), _dc.GetClosingBracket());

@@ -6,6 +6,7 @@ using System.Web.UI.WebControls;
 using TIPortal;
 using GalleTia.Portal.DAL.BasicLog;
 using GalleTia.Portal.Common.Traffic;
+using GalleTia.Portal.Common.Parameters;
 using GalleTia.Portal.Common.Parameters.Traffic;
 using TIDataObjects;
 using GalleTia.Portal.BLL.Traffic.OnTime;

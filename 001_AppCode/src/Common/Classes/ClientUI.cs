@@ -25,7 +25,7 @@ namespace TIPortal
 			return TI.GetTariffAttr(strValueArr[0], strAttrArr);
 		}
 
-		public static string[] GetDBTariffAttr(string strClientGuid, string[] strAttrArr)
+		public static string[] GetDBTariffAttr(string strClientGuid, params string[] strAttrArr)
 		{
 			string[] strValueArr= ClientUI.GetAttr(ConfigAttrLevelType.UserOwner, strClientGuid, new string[] {"Tariff"});
 			return TI.GetDBTariffAttr(strValueArr[0], strAttrArr);

@@ -10,7 +10,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Web.Profile;
 using System.Data.SqlClient;
 using GalleTia.Portal.Common;
-using SQLite=Inspector.SQLite;
+using SQLite=TIPortal.SQLite;
 using eWorld.UI;
 using BasePages;
 using GalleTia.Portal.Common.Parameters;

@@ -1,5 +1,7 @@
 using System;
 
+namespace TIInpOutCtrl
+{
 [Serializable]
 public struct BillingParams
 {
@@ -9,4 +11,5 @@ public struct BillingParams
     public bool IsUserRep;
 
     #endregion
+}
 }

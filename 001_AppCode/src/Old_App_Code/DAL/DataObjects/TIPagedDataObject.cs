@@ -16,7 +16,7 @@ namespace TIDataObjects
 	/// </summary>
 	public abstract class TIPagedDataObject : TIBasicDataObject
 	{
-        public enum PageCounterMode { Quick, Numeric };
+        public enum PageCounterMode { Quick, Numeric, Slow, CUSTOM_QUERY };
 
 		protected PageCounterMode pageCounterMode;
 		private int limit = 0;

@@ -48,6 +48,16 @@ namespace TIDataObjects
 				);
 		}
 		//-----
+		public BasicLetterDataObject(string tableName,string fields,BasePages.BasePage page,GridView gridView,
+			string repTitleTemplate,TrafInsp.APIDBType LogDBType)
+			:this(PageCounterMode.Numeric,tableName,fields,page.FindTextValue("txbFDateStart"),page.FindTextValue("txbFDateEnd"),LogDBType)
+		{
+			this.page=page;
+			this.gridView=gridView;
+			this.repTitleTemplate=repTitleTemplate;
+			if(gridView!=null) gridView.DataBound+=new EventHandler(GridView_DataBound);
+		}
+		//-----
 		protected virtual DataConverter SelectDataConverter()
 		{
 			return DataConverter.SelectDataConverter(d1,d2);

@@ -10,7 +10,7 @@ using GalleTia.Tools;
 
 namespace TIPortal
 {
-    public class ProfilesUI : GalleTia.Portal.BasePages.BasePage
+    public class ProfilesUI : BasePages.BasePage
     {
         public int iDefTimeout = Config.ReadInt("DBTimeout", 180);
 
@@ -62,14 +62,14 @@ namespace TIPortal
 
             if (!IsPostBack)
             {
-                lblRowsPerPage.Text = TIPortal.Resources.tiportal.Form_RowsPerPage + ":";
-                lblRowsPerPage.ToolTip = TIPortal.Resources.tiportal.Form_RowsPerPageToolTip;
-                lblTimeout.Text = TIPortal.Resources.tiportal.Form_Timeout + ", " + TIPortal.Resources.tiportal.Rep_SekText + ":";
-                lblTimeout.ToolTip = TIPortal.Resources.tiportal.Form_TimeoutToolTip;
+                lblRowsPerPage.Text = Resources.tiportal.Form_RowsPerPage + ":";
+                lblRowsPerPage.ToolTip = Resources.tiportal.Form_RowsPerPageToolTip;
+                lblTimeout.Text = Resources.tiportal.Form_Timeout + ", " + Resources.tiportal.Rep_SekText + ":";
+                lblTimeout.ToolTip = Resources.tiportal.Form_TimeoutToolTip;
                 lblHideTrafRep.Text += ":";
-                btnReset.Text = TIPortal.Resources.tiportal.Rep_ResetText;
-                lblResetDescr.Text = TIPortal.Resources.tiportal.Rep_ResetProfilesDescr;
-                btnApply.Text = TIPortal.Resources.tiportal.Form_ApplyText;
+                btnReset.Text = Resources.tiportal.Rep_ResetText;
+                lblResetDescr.Text = Resources.tiportal.Rep_ResetProfilesDescr;
+                btnApply.Text = Resources.tiportal.Form_ApplyText;
 
                 base.OnLoad(e);
             }

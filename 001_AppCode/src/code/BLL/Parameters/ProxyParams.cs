@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 
 using System.Web.UI.WebControls;
 using GalleTia.Portal.Common;
-using GalleTia.Portal.Common.Control.UI;
 
 namespace GalleTia.Portal.Common.Parameters
 {

@@ -68,7 +68,7 @@ namespace GalleTia.Portal.BLL.SMTP
 
         private OutputParams GetData()
         {
-            DataProviders.SMTPFilter smtpDP = new GalleTia.Portal.DAL.DataProviders.SMTPFilter(_filterParams.StartDate, _filterParams.EndDate);
+            GalleTia.Portal.DAL.DataProviders.SMTPFilter smtpDP = new GalleTia.Portal.DAL.DataProviders.SMTPFilter(_filterParams.StartDate, _filterParams.EndDate);
 
             OutputParams op = smtpDP.GetData(_filterParams);
 

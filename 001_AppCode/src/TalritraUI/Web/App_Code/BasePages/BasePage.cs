@@ -129,6 +129,11 @@ namespace BasePages
             lbl.ToolTip = toolTip;
         }
 
+        public static void ApplyLabelProp(Control control, string id, string text)
+        {
+            ((Label)FindControl(control, id)).Text = text;
+        }
+
         public static void ApplyVaidatorProp(Control control, string id, string errMess)
         {
             BaseValidator val = (BaseValidator)FindControl(control, id);

@@ -57,7 +57,7 @@ namespace GalleTia.Portal.DAL.DataProviders
             DataSet ds = base.GetData(null, 0, 0);
             _itemsCount = this.recordsCount;
             OutputParams p = new OutputParams();
-            p.Messages = this.Messages;
+            p.Messages = this.messages;
 
             if (recordsCount != 0 && recordsCount != -1)
             {

@@ -187,7 +187,7 @@ namespace TIDataObjects
                 " coalesce(Sum(CacheBytes), 0) as CacheBytes, coalesce(Sum(RxMailBytes), 0) as RxMailBytes, coalesce(Sum(TxMailBytes), 0) as TxMailBytes," +
                 " coalesce(Sum(BillTraffic), 0) as BillTraffic, coalesce(Sum(MoneyTraffic), 0) as MoneyTraffic, coalesce(Sum(MoneyTime), 0) as MoneyTime from (";
 
-            if (strVirtCntGuid == TIPortal.TrafParamUI.strAllGrGuid || strVirtCntGuid == TIPortal.TrafParamUI.strAllClGuid)
+            if (strVirtCntGuid == TIPortal.TrafParamUI.AllGroupGuid || strVirtCntGuid == TIPortal.TrafParamUI.AllClientGuid)
             {
                 if (TIIdentity.Current.PermLevel == APIPermLevel.OuterAdmin)
                 {

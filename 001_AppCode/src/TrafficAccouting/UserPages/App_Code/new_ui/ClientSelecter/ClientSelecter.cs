@@ -4,6 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.Design;
 using System.Data;
+using System.ComponentModel;
 using System.ComponentModel.Design;
 using Resources;
 using TrafInsp;

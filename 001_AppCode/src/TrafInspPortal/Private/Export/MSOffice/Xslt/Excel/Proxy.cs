@@ -89,7 +89,7 @@ namespace GalleTia.Portal.Export.MSOffice.Xslt.Excel
             //Templates
             /* ATTENTION: Look heredoc carefully */
             string sbTemplates = @"
-          <Worksheet ss:Name=""" + TIPortal.Resources.tiportal.PageText + @""">
+          <Worksheet ss:Name=""" + Resources.tiportal.PageText + @""">
             <Table ss:ExpandedColumnCount=""" + arrColumn.Length + @""" " + @" x:FullColumns=""1"" x:FullRows=""1"">";
 
             for (int i = 0; i < arrColumn.Length; i++)
