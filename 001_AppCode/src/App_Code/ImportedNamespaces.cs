@@ -1,5 +1,6 @@
 // Namespaces that the portal's files still import from its earlier versions and the libraries
 // they used; nothing of them is called any more, so they are declared empty.
+namespace ASP { }
 namespace CommonUI { }
 namespace GalleTia.Common.Traffic { }
 namespace GalleTia.DAL { }
@@ -27,6 +28,7 @@ namespace GalleTia.WA.Configuration { }
 namespace Oracle.DataAccess.Client { }
 namespace TIControls { }
 namespace TIObjects.Users { }
+namespace TIServices { }
 namespace TIWeb { }
 namespace TIXmlDb { }
 namespace TrafStat { }

@@ -28,27 +28,7 @@ namespace GalleTia.Portal.UI.Controls
         /// </summary>
         public string[] Headers;
 
-        /// <summary> 
-        /// Strongly typed accessor for 'HttpContext.Profile' (type 'DefaultProfile').
-        /// </summary>
-        protected DefaultProfile Profile
-        {
-            get
-            {
-                return ((DefaultProfile)this.Context.Profile);
-            }
-        }
 
-        /// <summary> 
-        /// Strongly typed accessor for 'HttpContext.ApplicationInstance' (type 'global_asax').
-        /// </summary>
-        protected global_asax ApplicationInstance
-        {
-            get
-            {
-                return ((global_asax)(this.Context.ApplicationInstance));
-            }
-        }
 
         public bool BtExportAllVisible
         {

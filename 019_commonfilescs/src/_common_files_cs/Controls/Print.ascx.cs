@@ -19,27 +19,7 @@ namespace GalleTia.Portal.UI.Controls
 
         protected System.Web.UI.WebControls.LinkButton btPrintAll;
         
-        /// <summary> 
-        /// Strongly typed accessor for 'HttpContext.Profile' (type 'DefaultProfile').
-        /// </summary>
-        protected DefaultProfile Profile
-        {
-            get
-            {
-                return ((DefaultProfile)this.Context.Profile);
-            }
-        }
 
-        /// <summary> 
-        /// Strongly typed accessor for 'HttpContext.ApplicationInstance' (type 'global_asax').
-        /// </summary>
-        protected global_asax ApplicationInstance
-        {
-            get
-            {
-                return ((global_asax)(this.Context.ApplicationInstance));
-            }
-        }
 
         public bool BtPrintCurrentVisible
         {

@@ -41,14 +41,14 @@ public class ReportingControl2 : System.Web.UI.UserControl
     private TIDataObjects.TIBasicDataObject _statisticsDataObject;
     private TIDataObjects.BaseTrafData _trafficDataObject;
     private TIDataObjects.BaseTrafData _timeTrafficDataObject;
-    private TIInpOutCtrl.TimeTrafficStattisticsParams _timeTrafficParams;
+    private TimeTrafficStattisticsParams _timeTrafficParams;
     private TIInpOutCtrl.BillingParams _billingParams;
-    private TIInpOutCtrl.TrafficStattisticsParams _trafficParams;
+    private TrafficStattisticsParams _trafficParams;
     private int _gridViewPageIndex;
     private int _gridViewPageCount;
     private FormName _formName;
     private BasePage _requestingPage;
-    private TIInpOutCtrl.NetStattisticsParams _netStatisticsParams;
+    private NetStattisticsParams _netStatisticsParams;
     private string _sortDirection;
     private string _sortExpression;
     private string _caption;
@@ -79,27 +79,7 @@ public class ReportingControl2 : System.Web.UI.UserControl
     #endregion
 
     #region Properties
-    /// <summary> 
-    /// Strongly typed accessor for 'HttpContext.Profile' (type 'DefaultProfile').
-    /// </summary>
-    protected DefaultProfile Profile
-    {
-        get
-        {
-            return ((DefaultProfile)(this.Context.Profile));
-        }
-    }
     
-    /// <summary> 
-    /// Strongly typed accessor for 'HttpContext.ApplicationInstance' (type 'global_asax').
-    /// </summary>
-    protected global_asax ApplicationInstance
-    {
-        get
-        {
-            return ((global_asax)(this.Context.ApplicationInstance));
-        }
-    }
 
     public Label GridCaption
     {
@@ -178,7 +158,7 @@ public class ReportingControl2 : System.Web.UI.UserControl
     /// <summary>
     /// Object containing input parameters for the time traffic stattistics requests
     /// </summary>
-    public TIInpOutCtrl.TimeTrafficStattisticsParams TimeTraffParams
+    public TimeTrafficStattisticsParams TimeTraffParams
     {
         set
         {
@@ -200,7 +180,7 @@ public class ReportingControl2 : System.Web.UI.UserControl
     /// <summary>
     /// Object containing input parameters for the traffic stattistics requests
     /// </summary>
-    public TIInpOutCtrl.TrafficStattisticsParams TraffParams
+    public TrafficStattisticsParams TraffParams
     {
         set
         {
@@ -255,7 +235,7 @@ public class ReportingControl2 : System.Web.UI.UserControl
     /// <summary>
     /// Object containing input parameters for the net stattistics requests
     /// </summary>
-    public TIInpOutCtrl.NetStattisticsParams NetStatisticsParams
+    public NetStattisticsParams NetStatisticsParams
     {
         set
         {
@@ -363,11 +343,11 @@ public class ReportingControl2 : System.Web.UI.UserControl
         _requestType = RequestType.Export;
         _reportType = ReportType.Full;
         
-        if (_formName == FormName.NetStat)
+        if (_formName == FormName.AdminTrafficStatistics)
         {
             PrepareParametersForTrafficAndGo();
         }
-        else if (_formName == FormName.TimeTraff)
+        else if (_formName == FormName.UserTrafficStatistics)
         {
             PrepareParametersForTimeTrafficAndGo();
         }
@@ -423,11 +403,11 @@ public class ReportingControl2 : System.Web.UI.UserControl
         _requestType = RequestType.Print;
         _reportType = ReportType.Full;
         
-        if (_formName == FormName.NetStat)
+        if (_formName == FormName.AdminTrafficStatistics)
         {
             PrepareParametersForTrafficAndGo();
         }
-        else if (_formName == FormName.TimeTraff)
+        else if (_formName == FormName.UserTrafficStatistics)
         {
             PrepareParametersForTimeTrafficAndGo();
         }
@@ -484,7 +464,7 @@ public class ReportingControl2 : System.Web.UI.UserControl
         switch (_requestType)
         {
             case RequestType.Export:
-                if (_formName == FormName.IncomeStat || _formName == FormName.OutcomeStat)
+                if (_formName == FormName.AdminNetStatistics || _formName == FormName.UserNetStatistics)
                 {
                     TIAspNet.Session.Current["sessionNetStatParams"] = _netStatisticsParams;
                 }
@@ -496,12 +476,12 @@ public class ReportingControl2 : System.Web.UI.UserControl
                 if (TIAspNet.Session.Current["dataObject"] != null)
                 { TIAspNet.Session.Current.SessRemoveObject("dataObject"); }
                 
-                if (_formName == FormName.IncomeStat || _formName == FormName.OutcomeStat)
+                if (_formName == FormName.AdminNetStatistics || _formName == FormName.UserNetStatistics)
                 {
                     TIAspNet.Session.Current["sessionNetStatParams"] = _netStatisticsParams;
                 }
                 
-                if (_formName == FormName.Billing || _formName == FormName.BillingLongDistEnter)
+                if (_formName == FormName.AdminBillingStatistics || _formName == FormName.UserBillingStatistics)
                 {
                     TIAspNet.Session.Current["sessionBillingParams"] = _billingParams;
                 }

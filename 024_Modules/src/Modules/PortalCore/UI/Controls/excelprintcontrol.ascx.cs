@@ -62,7 +62,8 @@ namespace GalleTia.Portal.UI.Controls
 
 public enum ReportType
 {
-    Absent, PrintAll, PrintCurrent, ExcelExportAll, ExcelExportCurrent
+    Absent, PrintAll, PrintCurrent, ExcelExportAll, ExcelExportCurrent,
+    Print = PrintAll, Export = PrintCurrent, Reset = PrintCurrent, PrintAndExport = ExcelExportAll
 }
 
 }
