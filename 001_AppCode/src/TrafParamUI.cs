@@ -14,7 +14,7 @@ namespace TIPortal
     // счетчиками, выбираемыми для отчетов
     public class TrafParamUI
     {
-        public enum TypeRep { tr_traf, tr_traf2, tr_time, tr_time2, tr_speed };
+        public enum TypeRep { tr_traf, tr_traf2, tr_time, tr_time2, tr_speed, Admin = tr_time, Base = tr_speed };
 
         public const string TypeList = "TypeList";
         public const string AttributeName = "VirtCntGuid";

@@ -20,7 +20,7 @@ public partial class Print_AdminBillingStatisticsPrint : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         XmlDataSource1.Data = TIAspNet.Session.Current["dataObject"].ToString();
-        BillingParams bp = (BillingParams)TIAspNet.Session.Current["sessionBillingParams"];
+        TIInpOutCtrl.BillingParams bp = (TIInpOutCtrl.BillingParams)TIAspNet.Session.Current["sessionBillingParams"];
         String strCaption = TIAspNet.Session.Current["sessionTitle"].ToString();
 
         int n = 0;

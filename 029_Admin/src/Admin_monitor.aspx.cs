@@ -472,7 +472,8 @@ public partial class Admin_monitor : System.Web.UI.Page, System.Web.SessionState
 
     protected string GetClientGuid()
     {
-        return null;
+        ListItem item = ddlUser.Items.FindByText(HttpUtility.HtmlDecode(GetClientName()));
+        return item != null ? item.Value : null;
     }
     protected void btnClientAddCash_Click(object sender, EventArgs e)
     {
@@ -480,7 +481,7 @@ public partial class Admin_monitor : System.Web.UI.Page, System.Web.SessionState
         if (strGUID != null)
         {
             Session["ClientGUID"] = strGUID;
-            Response.Redirect("add_cash.aspx");
+            Response.Redirect("Add_cash.aspx");
         }
     }
 

@@ -14,7 +14,6 @@ using ZedGraph;
 using ZedGraph.Web;
 using eWorld.UI;
 using TrafInsp;
-using TIPortal.NetStat;
 using AjaxControlToolkit;
 
 public partial class Admin_NetStat : TIPortal.NetStatUI, System.Web.SessionState.IRequiresSessionState
@@ -53,7 +52,7 @@ public partial class Admin_NetStat : TIPortal.NetStatUI, System.Web.SessionState
         NetStattisticsParams p = new NetStattisticsParams();
         p.ddlUnit = ddlUnit.SelectedIndex;
         p.IsUserRep = TIUserPages();
-        p.FormName = FormName.NetStat;
+        p.FormName = FormName.AdminNetStatistics;
         p.cbExtInfo = cbExtInfo.Checked;
         p.cbLocIP = cbExtInfo.Checked;
         p.cbPackets = cbPackets.Checked;
@@ -62,7 +61,7 @@ public partial class Admin_NetStat : TIPortal.NetStatUI, System.Web.SessionState
         // сохраняем состояние объектов страницы
         ReportingControl1.SortExpression = gv.SortExpression;
         ReportingControl1.SortDirection = gv.SortDirection.ToString();
-        ReportingControl1.FormName = FormName.NetStat;
+        ReportingControl1.FormName = FormName.AdminNetStatistics;
         ReportingControl1.RequestingPage = this;
         // создаем объект данных 
         dataObject = CreateDataObject();
@@ -70,7 +69,7 @@ public partial class Admin_NetStat : TIPortal.NetStatUI, System.Web.SessionState
         // максимум по трафику 
         if (bChangePeriod)
         {
-            dtData = dataObject.GetDataTable(TIDataObjects.NetStatData.SortTypeRT.Default);
+            dtData = ((TIDataObjects.NetStatData)dataObject).GetDataTable(TIDataObjects.NetStatData.SortTypeRT.Rx);
             bCalcMax = true;
         }
 
@@ -89,7 +88,7 @@ public partial class Admin_NetStat : TIPortal.NetStatUI, System.Web.SessionState
         if (bCalcMax)
         {
             ReportingControl1.Caption =
-                string.Format(dataObject.GetCaption(), !string.IsNullOrEmpty(strUnit) ? ", " + strUnit : strUnit);
+                string.Format(((TIDataObjects.NetStatData)dataObject).GetCaption(), !string.IsNullOrEmpty(strUnit) ? ", " + strUnit : strUnit);
 
         }
         string[] hdr;

@@ -14,6 +14,7 @@ namespace TrafInsp
         object APIGetListXML(APIListType listType, object id, object attr, ConfigAttrLevelType level);
         object GetList(APIListType listType, string id, object attr, ConfigAttrLevelType level);
         object APIGetServerConfig(ConfigRequestType requestType, object param1, object param2);
+        void APISetServerConfig(ConfigRequestType requestType, object param1, object config);
         void APIInsertListXML(APIListType listType, object parent, string xml);
         void APIUpdateListXML(APIListType listType, string xml);
         string DBQuery(APIDBType dbType, string sql, int flags);
@@ -38,6 +39,7 @@ namespace TrafInsp
         void GetDBInfo(out bool localDbUsed, out object endTime, out object endTimeLocal);
         void GetExtDBInfo(out int serverId, out string displayName);
         APIDBExtType GetExtDBType();
+        void GetUserState(string userGuid, out object[] userState, out object[] userAttr);
     }
 
     /// <summary>

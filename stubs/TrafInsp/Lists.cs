@@ -13,7 +13,8 @@ namespace TrafInsp
 {
     public partial class TrafInspAdminClass
     {
-        // Attribute specs: "Name=column:kind", kind s text, n number, b boolean (-1/0), d time
+        // Attribute specs: "Name=column:kind", kind s text, n number, b boolean (-1/0), d time,
+        // a IP address (0.0.0.0 when none), m MAC address (000000000000 when none)
         private static readonly string[] userAttrs =
         {
             "GUID=GUID:s", "DisplayName=DisplayName:s", "LogonName=LogonName:s", "Note=Note:s", "AdminNote=AdminNote:s",
@@ -23,7 +24,17 @@ namespace TrafInsp
             "BillState=BillState:n", "BlockReason=BlockReason:n", "ServiceMask=ServiceMask:n",
             "InBandwidth=InBandwidth:n", "OutBandwidth=OutBandwidth:n", "CreateDate=CreateDate:d", "Date2=Date2:d",
             "UserIPAddr=UserIPAddr:s", "UserIPAddr2=UserIPAddr2:s", "UserMAC=UserMAC:s", "UserEMail=UserEMail:s",
-            "StartSession=StartSession:d", "StartActiveSession=StartActiveSession:d", "StartActiveSess=StartActiveSession:d"
+            "StartSession=StartSession:d", "StartActiveSession=StartActiveSession:d", "StartActiveSess=StartActiveSession:d",
+            // the client's own settings, as the add/edit client page names them
+            "IPAddr=UserIPAddr:a", "IPAddr2=UserIPAddr2:a", "MAC=UserMAC:m", "Email=UserEMail:s", "Password=Password:s",
+            "Date1=Date1:d", "BillDefault=BillDefault:b", "BillType=BillType:n", "Price=Price:n", "TrafExclude=TrafExclude:n",
+            "PriceTime=PriceTime:n", "TimeDaily=TimeDaily:b", "StaticARP=StaticARP:b", "IsDialIn=IsDialIn:b",
+            "NetStatDef=NetStatDef:b", "NetStatInt=NetStatInt:n", "NetStatTop=NetStatTop:n", "VLANDef=VLANDef:b",
+            "VLAN=VLAN:n", "VLANAlterIP=VLANAlterIP:a", "VLANAlterMAC=VLANAlterMAC:m", "AgentXSLPage=AgentXSLPage:s",
+            "LogStateInt=LogStateInt:n", "LogProxy=LogProxy:b", "CheckAgentTimeStamp=CheckAgentTimeStamp:b",
+            "ProxyAutoConfigDef=ProxyAutoConfigDef:b", "ProxyAutoConfig=ProxyAutoConfig:b", "TxTraffCorr=TxCorr:n",
+            "ProxyCacheCost=ProxyCacheCost:n", "MailCost=MailCost:n", "Cash0=Cash0:n", "Credit=Credit:n",
+            "LockStop=LockStop:b", "AccessTime=AccessTime:s", "ServiceMaskDef=ServiceMaskDef:b", "BandwidthDef=BandwidthDef:b"
         };
 
         private static readonly string[] tariffAttrs =
@@ -47,7 +58,9 @@ namespace TrafInsp
 
         private static readonly string[] userGroupAttrs =
         {
-            "GUID=GUID:s", "DisplayName=DisplayName:s", "Note=Note:s", "Tariff=Tariff:s", "TariffDisplayName=TariffDisplayName:s"
+            "GUID=GUID:s", "DisplayName=DisplayName:s", "Note=Note:s", "Tariff=Tariff:s", "TariffDisplayName=TariffDisplayName:s",
+            "BillDefault=BillDefault:b", "BillType=BillType:n", "Price=Price:n", "TrafExclude=TrafExclude:n",
+            "PriceTime=PriceTime:n", "TimeDaily=TimeDaily:b", "Currency=Currency:s"
         };
 
         private static readonly string[] statTariffAttrs =
@@ -63,7 +76,8 @@ namespace TrafInsp
         // Attribute names of list writes that name another column
         private static readonly Dictionary<string, string> columnOfAttr = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
-            { "Group", "OwnerGroup" }, { "StartActiveSess", "StartActiveSession" }, { "TxTraffCorr", "TxCorr" }
+            { "Group", "OwnerGroup" }, { "StartActiveSess", "StartActiveSession" }, { "TxTraffCorr", "TxCorr" },
+            { "IPAddr", "UserIPAddr" }, { "IPAddr2", "UserIPAddr2" }, { "MAC", "UserMAC" }, { "Email", "UserEMail" }
         };
 
         #region Reading lists
@@ -367,6 +381,12 @@ namespace TrafInsp
                         break;
                     case 'd':
                         text = DateText(value);
+                        break;
+                    case 'a':
+                        text = Db.ToText(value).Length == 0 ? "0.0.0.0" : Db.ToText(value);
+                        break;
+                    case 'm':
+                        text = Db.ToText(value).Length == 0 ? "000000000000" : Db.ToText(value);
                         break;
                     default:
                         text = Db.ToText(value);
@@ -753,7 +773,7 @@ namespace TrafInsp
                 {
                     continue;
                 }
-                object value = attribute.Value;
+                object value = AddressValue(column, attribute.Value);
                 if ((type == "FLOAT" || type == "INTEGER") && attribute.Value.Trim().Length > 0)
                 {
                     try
@@ -768,6 +788,32 @@ namespace TrafInsp
                 values[column] = value;
             }
             return values;
+        }
+
+        /// <summary>
+        /// Addresses as the server keeps them: "no group" ({00000000-...}) as '', IPs without leading zeros
+        /// ("192.168.001.010" is 192.168.1.10), MACs as 12 hex digits without separators
+        /// </summary>
+        private static string AddressValue(string column, string value)
+        {
+            if (String.Equals(column, "OwnerGroup", StringComparison.OrdinalIgnoreCase))
+            {
+                return String.Equals(value, Db.NullGuid, StringComparison.OrdinalIgnoreCase) ? "" : value;
+            }
+            if (column.EndsWith("IPAddr", StringComparison.OrdinalIgnoreCase) || column.EndsWith("IPAddr2", StringComparison.OrdinalIgnoreCase)
+                || String.Equals(column, "VLANAlterIP", StringComparison.OrdinalIgnoreCase))
+            {
+                string[] parts = value.Trim().Split('.');
+                int number;
+                return parts.Length == 4 && parts.All(p => Int32.TryParse(p, NumberStyles.None, CultureInfo.InvariantCulture, out number))
+                    ? String.Join(".", parts.Select(p => Int32.Parse(p, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture)))
+                    : value;
+            }
+            if (String.Equals(column, "UserMAC", StringComparison.OrdinalIgnoreCase) || String.Equals(column, "VLANAlterMAC", StringComparison.OrdinalIgnoreCase))
+            {
+                return new string(value.Where(c => c != '-' && c != ':' && c != '.' && c != ' ').ToArray()).ToUpperInvariant();
+            }
+            return value;
         }
 
         #endregion

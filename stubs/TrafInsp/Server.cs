@@ -124,11 +124,14 @@ namespace TrafInsp
                             {
                                 continue;
                             }
-                            string value = Db.ToText(reader.GetValue(i));
-                            Db.Attr(writer, names[i], value);
+                            Db.Attr(writer, names[i], Db.ToText(reader.GetValue(i)));
+                        }
+                        // the _GUID_ copies come last, so that readers counting columns find the query's own
+                        for (int i = 0; i < count; i++)
+                        {
                             if (guidNames[i] != null)
                             {
-                                Db.Attr(writer, guidNames[i], value);
+                                Db.Attr(writer, guidNames[i], Db.ToText(reader.GetValue(i)));
                             }
                         }
                         writer.WriteEndElement();
@@ -141,7 +144,8 @@ namespace TrafInsp
         }
 
         /// <summary>
-        /// Drops the _GUID_ prefix of identifiers outside string literals
+        /// Drops the _GUID_ prefix of identifiers outside string literals; a time literal
+        /// 'yyyy-MM-ddTHH:mm:ss' becomes 'yyyy-MM-dd HH:mm:ss', the text the logs hold
         /// </summary>
         private static string StripGuidPrefix(string sql)
         {
@@ -149,6 +153,10 @@ namespace TrafInsp
             for (int i = 0; i < parts.Length; i += 2)
             {
                 parts[i] = Regex.Replace(parts[i], @"(?<![\w])_GUID_(?=\w)", "");
+            }
+            for (int i = 1; i < parts.Length; i += 2)
+            {
+                parts[i] = Regex.Replace(parts[i], @"^(\d{4}-\d{2}-\d{2})T(\d{2}:\d{2}:\d{2})$", "$1 $2");
             }
             return String.Join("'", parts);
         }
@@ -237,6 +245,32 @@ namespace TrafInsp
                     }
                 }
                 return (object)output.ToString();
+            });
+        }
+
+        /// <summary>
+        /// Writes the configuration: the attributes of the root element of the XML (as ReadAll answers
+        /// them, e.g. &lt;ServerConfig Name="value" .../&gt;) become the settings of those names
+        /// </summary>
+        public void APISetServerConfig(ConfigRequestType requestType, object param1, object config)
+        {
+            if (requestType != ConfigRequestType.ReadAll && requestType != ConfigRequestType.AllConfigsEx)
+            {
+                throw new ArgumentException("Unknown configuration request " + (int)requestType);
+            }
+            XmlDocument document = new XmlDocument();
+            document.LoadXml(Convert.ToString(config, CultureInfo.InvariantCulture));
+            Use(delegate (SqliteConnection connection)
+            {
+                using (SqliteTransaction transaction = connection.BeginTransaction())
+                {
+                    foreach (XmlAttribute attribute in document.DocumentElement.Attributes)
+                    {
+                        Db.Execute(connection, "INSERT OR REPLACE INTO Settings (Name, Value) VALUES (@p0, @p1)",
+                            XmlConvert.DecodeName(attribute.Name), attribute.Value);
+                    }
+                    transaction.Commit();
+                }
             });
         }
 
@@ -595,6 +629,7 @@ namespace TrafInsp
         /// </summary>
         public string GetMACByIP(string ip)
         {
+            ip = AddressValue("UserIPAddr", ip ?? "");
             string mac = Use(delegate (SqliteConnection connection)
             {
                 object value = Db.Scalar(connection, "SELECT UserMAC FROM Users WHERE (UserIPAddr = @p0 OR UserIPAddr2 = @p0) AND coalesce(UserMAC, '') <> '' LIMIT 1", ip ?? "");

@@ -20,6 +20,29 @@ CREATE TABLE Admins (Login TEXT PRIMARY KEY COLLATE NOCASE, PermLevel TEXT DEFAU
 -- User groups an administrator group manages (ListGroups)
 CREATE TABLE AdminGroups (AdminGroup TEXT COLLATE NOCASE, GroupGUID TEXT COLLATE NOCASE, ServerID INTEGER DEFAULT 0,
     PRIMARY KEY (AdminGroup, GroupGUID));
+-- Changes to the administrators' accounts, written by the server as Admins changes. ChangeFlag bits: 1 added,
+-- 2 deleted, 4 group, 8 login, 16 enabled/disabled (Disabled -1 or 0), 32 level
+CREATE TABLE AdminLog (RowID INTEGER PRIMARY KEY, Time TEXT, Login TEXT DEFAULT '', PermLevel TEXT DEFAULT '',
+    AdminGroup TEXT DEFAULT '', ChangeFlag INTEGER DEFAULT 0, Disabled INTEGER DEFAULT 0, ServerID INTEGER DEFAULT 0);
+CREATE TRIGGER Admins_Log_Insert AFTER INSERT ON Admins
+BEGIN
+    INSERT INTO AdminLog (Time, Login, PermLevel, AdminGroup, ChangeFlag)
+        VALUES (strftime('%Y-%m-%d %H:%M:%S', 'now'), NEW.Login, NEW.PermLevel, NEW.AdminGroup, 1);
+END;
+CREATE TRIGGER Admins_Log_Delete AFTER DELETE ON Admins
+BEGIN
+    INSERT INTO AdminLog (Time, Login, PermLevel, AdminGroup, ChangeFlag)
+        VALUES (strftime('%Y-%m-%d %H:%M:%S', 'now'), OLD.Login, OLD.PermLevel, OLD.AdminGroup, 2);
+END;
+CREATE TRIGGER Admins_Log_Update AFTER UPDATE ON Admins
+    WHEN NEW.Login IS NOT OLD.Login OR NEW.AdminGroup IS NOT OLD.AdminGroup OR NEW.PermLevel IS NOT OLD.PermLevel
+BEGIN
+    INSERT INTO AdminLog (Time, Login, PermLevel, AdminGroup, ChangeFlag)
+        VALUES (strftime('%Y-%m-%d %H:%M:%S', 'now'), NEW.Login, NEW.PermLevel, NEW.AdminGroup,
+            (CASE WHEN NEW.AdminGroup IS NOT OLD.AdminGroup THEN 4 ELSE 0 END)
+            | (CASE WHEN NEW.Login IS NOT OLD.Login THEN 8 ELSE 0 END)
+            | (CASE WHEN NEW.PermLevel IS NOT OLD.PermLevel THEN 32 ELSE 0 END));
+END;
 
 -- Users (clients). OwnerGroup is the user group ('' none); UserIPAddr/UserIPAddr2 are dotted text.
 CREATE TABLE Users (
@@ -200,3 +223,59 @@ CREATE INDEX IX_SMTPSendLog_Time_MailFrom_RcptTo_Subject ON SMTPSendLog (Time, M
 CREATE TABLE RatingLog (GUID TEXT, Engine INTEGER, Time TEXT, UserGUID TEXT,
     Request TEXT, Host TEXT, ContentName TEXT, IsBlocked INTEGER DEFAULT 0, FilterName TEXT, ServerID INTEGER DEFAULT 0);
 CREATE TABLE RatingItem (LogRef TEXT, ContentID INTEGER, ServerID INTEGER DEFAULT 0);
+
+-- ===== Client settings (the add/edit client, user group and default billing pages) =====
+-- Their own settings of users and user groups, under the names their pages write (list attribute = column,
+-- TxTraffCorr = TxCorr). The *Def columns non-zero: the default (or tariff) value applies. AccessTime: 7 days x 24
+-- hours of 'Y' (access) or 'N', the first day of the week first.
+ALTER TABLE Users ADD COLUMN Date1 TEXT;
+ALTER TABLE Users ADD COLUMN BillDefault INTEGER DEFAULT -1;
+ALTER TABLE Users ADD COLUMN BillType INTEGER DEFAULT 0;
+ALTER TABLE Users ADD COLUMN Price FLOAT DEFAULT 0;
+ALTER TABLE Users ADD COLUMN TrafExclude FLOAT DEFAULT 0;
+ALTER TABLE Users ADD COLUMN PriceTime FLOAT DEFAULT 0;
+ALTER TABLE Users ADD COLUMN TimeDaily INTEGER DEFAULT 0;
+ALTER TABLE Users ADD COLUMN StaticARP INTEGER DEFAULT 0;
+ALTER TABLE Users ADD COLUMN IsDialIn INTEGER DEFAULT 0;
+ALTER TABLE Users ADD COLUMN NetStatDef INTEGER DEFAULT -1;
+ALTER TABLE Users ADD COLUMN NetStatInt INTEGER DEFAULT 0;
+ALTER TABLE Users ADD COLUMN NetStatTop INTEGER DEFAULT 0;
+ALTER TABLE Users ADD COLUMN VLANDef INTEGER DEFAULT -1;
+ALTER TABLE Users ADD COLUMN VLAN INTEGER DEFAULT 0;
+ALTER TABLE Users ADD COLUMN VLANAlterIP TEXT DEFAULT '';
+ALTER TABLE Users ADD COLUMN VLANAlterMAC TEXT DEFAULT '';
+ALTER TABLE Users ADD COLUMN AgentXSLPage TEXT DEFAULT '';
+ALTER TABLE Users ADD COLUMN LogStateInt INTEGER DEFAULT 0;
+ALTER TABLE Users ADD COLUMN LogProxy INTEGER DEFAULT 0;
+ALTER TABLE Users ADD COLUMN CheckAgentTimeStamp INTEGER DEFAULT 0;
+ALTER TABLE Users ADD COLUMN ProxyAutoConfigDef INTEGER DEFAULT -1;
+ALTER TABLE Users ADD COLUMN ProxyAutoConfig INTEGER DEFAULT 0;
+ALTER TABLE Users ADD COLUMN TxCorr INTEGER DEFAULT 0;
+ALTER TABLE Users ADD COLUMN ProxyCacheCost INTEGER DEFAULT 0;
+ALTER TABLE Users ADD COLUMN MailCost INTEGER DEFAULT 0;
+ALTER TABLE Users ADD COLUMN Cash0 FLOAT DEFAULT 0;
+ALTER TABLE Users ADD COLUMN Credit FLOAT DEFAULT 0;
+ALTER TABLE Users ADD COLUMN LockStop INTEGER DEFAULT 0;
+ALTER TABLE Users ADD COLUMN AccessTime TEXT DEFAULT 'YYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYY';
+ALTER TABLE Users ADD COLUMN ServiceMaskDef INTEGER DEFAULT -1;
+ALTER TABLE Users ADD COLUMN BandwidthDef INTEGER DEFAULT -1;
+ALTER TABLE UserGroups ADD COLUMN BillDefault INTEGER DEFAULT -1;
+ALTER TABLE UserGroups ADD COLUMN BillType INTEGER DEFAULT 0;
+ALTER TABLE UserGroups ADD COLUMN Price FLOAT DEFAULT 0;
+ALTER TABLE UserGroups ADD COLUMN TrafExclude FLOAT DEFAULT 0;
+ALTER TABLE UserGroups ADD COLUMN PriceTime FLOAT DEFAULT 0;
+ALTER TABLE UserGroups ADD COLUMN TimeDaily INTEGER DEFAULT 0;
+ALTER TABLE UserGroups ADD COLUMN Currency TEXT DEFAULT '';
+-- The default billing settings of the clients (the server configuration, APIGetServerConfig/APISetServerConfig)
+INSERT INTO Settings (Name, Value) VALUES ('BillCommon_BillType', '0');
+INSERT INTO Settings (Name, Value) VALUES ('BillCommon_Price', '0');
+INSERT INTO Settings (Name, Value) VALUES ('BillCommon_TrafExclude', '0');
+INSERT INTO Settings (Name, Value) VALUES ('BillCommon_PriceTime', '0');
+INSERT INTO Settings (Name, Value) VALUES ('BillCommon_TimeDaily', '0');
+INSERT INTO Settings (Name, Value) VALUES ('BillCommon_ProxyCacheCost', '0');
+INSERT INTO Settings (Name, Value) VALUES ('BillCommon_MailCost', '0');
+INSERT INTO Settings (Name, Value) VALUES ('BillCommon_Cash0', '0');
+INSERT INTO Settings (Name, Value) VALUES ('BillCommon_AccessTime', 'YYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYYY');
+INSERT INTO Settings (Name, Value) VALUES ('BillCommon_Currency', '');
+INSERT INTO Settings (Name, Value) VALUES ('BillCommon_Credit', '0');
+INSERT INTO Settings (Name, Value) VALUES ('BillCommon_TxTraffCorr', '0');

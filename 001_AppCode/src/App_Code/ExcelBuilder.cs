@@ -104,8 +104,9 @@ public class ExcelBuilder
         {
             sb.Remove(0, sb.Length);
             sb.Append(data);
-            sb.Replace("</Root>", string.Empty);
-            sb.Insert(sb.Length, "<Total RxTotal=\"\" TxTotal=\"\" CacheTotal=\"\" RxMailTotal=\"\" TxMailTotal=\"\" BillTrafficTotal=\"\"  /></Root>");
+            string rootEnd = data.Substring(data.LastIndexOf("</"));    // the closing tag of the root (<Root> or the server's <Rows>)
+            sb.Replace(rootEnd, string.Empty);
+            sb.Insert(sb.Length, "<Total RxTotal=\"\" TxTotal=\"\" CacheTotal=\"\" RxMailTotal=\"\" TxMailTotal=\"\" BillTrafficTotal=\"\"  />" + rootEnd);
            
             UserTrafficStatisticsDataFormatter formatter = new UserTrafficStatisticsDataFormatter();
             data = formatter.GetFormattedData(sb.ToString());

@@ -1,6 +1,5 @@
 // Namespaces that the portal's files still import from its earlier versions and the libraries
 // they used; nothing of them is called any more, so they are declared empty.
-namespace ASP { }
 namespace CommonUI { }
 namespace GalleTia.Common.Traffic { }
 namespace GalleTia.DAL { }
@@ -33,3 +32,16 @@ namespace TIWeb { }
 namespace TIXmlDb { }
 namespace TrafStat { }
 namespace WebIdentity { }
+namespace DebugUtils { }
+namespace TIExceptions { }
+namespace com.ixvitra.UI { }
+namespace TIUtils.CmdLineUtils { }
+namespace TriadFlow.DBConvertion { }
+namespace TriadFlow.DBConvertion.MappingTables { }
+namespace TriadFlow.TriFlowProfileAccess { }
+namespace GalleTia.Portal.Conf { }
+namespace GalleTia.Portal.Classes { }
+namespace GalleTia.Portal.BLL.Abonent { }
+namespace TrafInspDB { }
+namespace TrafConst { }
+namespace TIDB { }

@@ -554,6 +554,7 @@ namespace TIMonitor
                 UserAttr = null;
                 if (ddlUserList.Items[j].Value != "")
                 {
+                    TIIdentity.TIService().GetUserState(ddlUserList.Items[j].Value, out UserState, out UserAttr);
                     xmlNodePerson = xmlDoc.CreateNode(System.Xml.XmlNodeType.Element, "Person", null);
                     newChild.AppendChild(xmlNodePerson);
                     for(int k=0;k<licVC.Count;k++)

@@ -167,7 +167,7 @@ public class AdminBillingStatisticsDataFormatter
                         if ((a.Name == "ChangeFlag") && !string.IsNullOrEmpty(a.Value))
                         {
                             string temp = (string)a.Value;
-                            a.Value = GetChangeFlag(int.Parse(temp), iBlockReason, iBillState, _currentUser, dAddCash, date1, date2);
+                            a.Value = GetChangeFlag(int.Parse(temp), iBlockReason, iBillState, currency, dAddCash, date1, date2);
                         }
 
                         if (a.Name == "AdminNote" && !string.IsNullOrEmpty(a.Value))

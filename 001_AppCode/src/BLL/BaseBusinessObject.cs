@@ -21,6 +21,26 @@ namespace GalleTia.Portal.BLL
 
         public ReportCaption Caption;
 
+        /// <summary>
+        /// The ObjectDataSource of Mono creates a new object for the count method (GetItemsCount),
+        /// after the select: it takes the state of the last object of its type in the same request.
+        /// </summary>
+        protected BaseBusinessObject()
+        {
+            System.Web.HttpContext context = System.Web.HttpContext.Current;
+            if (context == null)
+                return;
+            BaseBusinessObject last = context.Items[GetType()] as BaseBusinessObject;
+            if (last != null)
+            {
+                itemCounts = last.itemCounts;
+                Messages = last.Messages;
+                IsDataAvailable = last.IsDataAvailable;
+                Caption = last.Caption;
+            }
+            context.Items[GetType()] = this;
+        }
+
         public virtual IEnumerable GetData()
         {
             return GetData(null, 0, 0);

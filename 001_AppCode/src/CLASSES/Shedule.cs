@@ -11,6 +11,7 @@ namespace TIPortal
 
         private string strCheckImage = "~/Images/green22.jpg";
         private string strUncheckImage = "~/Images/white20.jpg";
+        public char[] arrValues;
         // public methods
         public void SetState(bool bState)
         {
@@ -67,7 +68,7 @@ namespace TIPortal
         {
             Type ty;
             CheckBox cb;
-            char[] chArr = new char[24 * 7];
+            char[] chArr = arrValues = new char[24 * 7];
             char chVal;
 
             for (int i = 1; i < _tblShed.Rows.Count; i++)

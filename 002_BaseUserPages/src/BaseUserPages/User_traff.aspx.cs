@@ -43,7 +43,7 @@ public partial class User_traff : BasePages.BaseUserPage
         ReportingControl1.SortDirection = gv.SortDirection.ToString();
         ReportingControl1.GridViewPageIndex = gv.PageIndex;
         ReportingControl1.GridViewPageCount = gv.PageCount;
-        ReportingControl1.FormName = FormName.frmTrafStat;
+        ReportingControl1.FormName = FormName.UserTrafficStatistics;
         TimeTrafficStattisticsParams sp = new TimeTrafficStattisticsParams();
         sp.dbType = dbType;
         sp.rblGrTime = rblGrTime.SelectedIndex;

@@ -12,7 +12,7 @@ using GalleTia.Portal.Common;
 using GalleTia.Portal.BLL.Antivirus;
 using GalleTia.Portal.BLL;
 using GalleTia.Portal.Common.Parameters;
-using GalleTia.Portal.UI.BasePages;
+using BasePages;
 
 
 namespace GalleTia.Portal.UI.Print

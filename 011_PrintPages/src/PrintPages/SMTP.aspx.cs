@@ -23,7 +23,7 @@ namespace GalleTia.Portal.UI.Print
         protected void Page_Load(object sender, EventArgs e)
         {
             SMTPParams parameters = (SMTPParams)TIAspNet.Session.Current["ParametersForPrint"];
-            SMTPMain businessObject = new SMTPMain(parameters, Common.DataRequester.ForPrint);
+            SMTPMain businessObject = new SMTPMain(parameters, Common.DataRequester.Print);
             List<SMTPMessage> data = (List<SMTPMessage>)businessObject.GetData
                 (parameters.SortParams.SortExpression, parameters.AdditionalParams.StartRowIndex, parameters.AdditionalParams.MaximumRows);
             

@@ -125,7 +125,7 @@ public partial class Print_AdminBlockLettersPrint : System.Web.UI.Page
                 strSubject = "-";
                 e.Row.Cells[5].ToolTip = strSubject;
             }
-            e.Row.Cells[5].Text = strSubject;
+            e.Row.Cells[5].Text = HttpUtility.HtmlEncode(strSubject);
             string strstate = GetState((TSMTPCheckState)(int.Parse((string)DataBinder.Eval(e.Row.DataItem, "State"))));
             e.Row.Cells[6].Text = strstate;
             ListItem li = listSMTPBlockReason.FindByValue((string)DataBinder.Eval(e.Row.DataItem, "Reason"));

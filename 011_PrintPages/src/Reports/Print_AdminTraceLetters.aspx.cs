@@ -107,21 +107,21 @@ public partial class Print_AdminTraceLettersPrint : System.Web.UI.Page
                 e.Row.Cells[2].ToolTip = strSender;
                 strSender = strSender.Substring(0, 38) + "..";
             }
-            e.Row.Cells[2].Text = strSender;
+            e.Row.Cells[2].Text = HttpUtility.HtmlEncode(strSender);
             string strReceiver = (string)DataBinder.Eval(e.Row.DataItem, "SMTPSend");
             if (strReceiver.Length > 40)
             {
                 e.Row.Cells[3].ToolTip = strReceiver;
                 strReceiver = strReceiver.Substring(0, 38) + "..";
             }
-            e.Row.Cells[3].Text = strReceiver;
+            e.Row.Cells[3].Text = HttpUtility.HtmlEncode(strReceiver);
             string strRule = (string)DataBinder.Eval(e.Row.DataItem, "Rule");
             if (strRule.Length > 40)
             {
                 e.Row.Cells[6].ToolTip = strRule;
                 strRule = strRule.Substring(0, 38) + "..";
             }
-            e.Row.Cells[6].Text = strRule;
+            e.Row.Cells[6].Text = HttpUtility.HtmlEncode(strRule);
             e.Row.Cells[7].Text = GetAction((TSMTPCheckAction)(int.Parse((string)DataBinder.Eval(e.Row.DataItem, "Action"))));
         }
     }//GridView1_RowDataBound

@@ -102,12 +102,12 @@ public class Admin_Billing : BillUI, System.Web.SessionState.IRequiresSessionSta
         ReportingControl1.SortDirection = gvRepBilling.SortDirection.ToString();
         ReportingControl1.GridViewPageIndex = gvRepBilling.PageIndex;
         ReportingControl1.GridViewPageCount = gvRepBilling.PageCount;
-        ReportingControl1.Caption = gvRepBilling.Caption;
+        ReportingControl1.Caption = ReportingControl1.GridCaption.Text;
 
-        BillingParams currBillingParams = new BillingParams();
+        TIInpOutCtrl.BillingParams currBillingParams = new TIInpOutCtrl.BillingParams();
         currBillingParams.IsUserRep = false;
         ReportingControl1.BillingParams = currBillingParams;
-        ReportingControl1.FormName = FormName.BillingReport;
+        ReportingControl1.FormName = FormName.AdminBillingStatistics;
         ReportingControl1.RequestingPage = this;
         ReportingControl1.StatisticsDataObject = CreateDataObject();
 
@@ -759,7 +759,4 @@ public class Admin_Billing : BillUI, System.Web.SessionState.IRequiresSessionSta
             tblContent.Rows.Add( summRow );
         }
     }
-
-    protected DefaultProfile Profile { get { return (DefaultProfile)Context.Profile; } }
-    protected global_asax ApplicationInstance { get { return (global_asax)Context.ApplicationInstance; } }
 }

@@ -72,7 +72,7 @@ public partial class Admin_SMTPFiltered : BasePages.BasePage, IRequiresSessionSt
         ReportingControl1.GridViewPageIndex = gvRepSMTPFiltered.PageIndex;
         ReportingControl1.GridViewPageCount = gvRepSMTPFiltered.PageCount;
         ReportingControl1.Caption = gvRepSMTPFiltered.Caption;
-        ReportingControl1.FormName = FormName.SMTPFiltered;
+        ReportingControl1.FormName = FormName.AdminBlockLetters;
         ReportingControl1.RequestingPage = this;
         ReportingControl1.StatisticsDataObject = (TIDataObjects.TIBasicDataObject)CreateDataObject();
     }

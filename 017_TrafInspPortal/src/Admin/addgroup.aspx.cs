@@ -114,7 +114,8 @@ public partial class Admin_addgroup : System.Web.UI.Page
         object[] arr;
         try
         {
-            arr = new object[15];
+            arr = ItemAttrs.Read((string)Serv.APIGetListXML(APIListType.ltUserGroup, strGroupGuid, null, ConfigAttrLevelType.calCfgList),
+                "UserGroupItem", arrAttr, "sbifffbs", true);
         }
         catch (Exception exc)
         {
@@ -161,8 +162,9 @@ public partial class Admin_addgroup : System.Web.UI.Page
             arrList.Remove(arrAttr[7]);
             arrList1.RemoveRange(2, 6);
         }
-        arrList.ToArray();
+        object[] arrNames = arrList.ToArray();
         arr1 = arrList1.ToArray();
+        Serv.APIUpdateListXML(APIListType.ltUserGroup, ItemAttrs.ToXml("UserGroupList", "UserGroupItem", strGroupGuid, arrNames, arr1, true));
         return true;
     }
 

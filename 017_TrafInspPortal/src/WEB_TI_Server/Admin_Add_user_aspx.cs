@@ -36,6 +36,8 @@ public partial class Admin_Add_user : System.Web.UI.Page
                              "User_AccessTime",
                              "User_ServiceMaskDef", "User_ServiceMask",
                              "User_BandwidthDef", "User_InBandwidth", "User_OutBandwidth" };
+    // types of the arrAttr values: s string, i int, f double, b bool, d DateTime
+    string strAttrTypes = "ssss" + "sssss" + "dd" + "bifff" + "bi" + "bbbii" + "sbiss" + "s" + "ibb" + "bbi" + "ii" + "ff" + "b" + "s" + "bi" + "bii";
     
     protected override void OnInit(EventArgs e)
     {
@@ -275,6 +277,9 @@ public partial class Admin_Add_user : System.Web.UI.Page
         if (strGroupGuid == "{00000000-0000-0000-0000-000000000000}")
             strGroupGuid = "";
 
+        strUserGuid = "{" + Guid.NewGuid().ToString().ToUpper() + "}";
+        Serv.APIInsertListXML(APIListType.Users, null, TIPortal.ItemAttrs.ToXml("UserList", "UserItem", strUserGuid,
+            new object[] { arrAttr[0], arrAttr[7] }, new object[] { strDispName, strGroupGuid }, true));
         return true;
     }
 
@@ -434,7 +439,8 @@ public partial class Admin_Add_user : System.Web.UI.Page
 
         try
         {
-            arrData = new object[15];
+            arrData = TIPortal.ItemAttrs.Read((string)Serv.APIGetListXML(APIListType.Users, strUserGuid, null, ConfigAttrLevelType.All),
+                "UserItem", arrAttr, strAttrTypes, true);
         }
         catch (Exception eError)
         {
@@ -584,9 +590,9 @@ public partial class Admin_Add_user : System.Web.UI.Page
         if (cbNSDef.Checked)
         {
             lstNames.Remove(arrAttr[21]);
-            lstFlds.RemoveAt(21 - iNull++);
+            lstFlds.RemoveAt(21 - iNull++ + (cbBillDefault.Checked ? 1 : 0)); // iNull counts User_Currency (23) already
             lstNames.Remove(arrAttr[22]);
-            lstFlds.RemoveAt(22 - iNull++);
+            lstFlds.RemoveAt(22 - iNull++ + (cbBillDefault.Checked ? 1 : 0));
         }
 
         if (cbVlanDef.Checked)
@@ -625,6 +631,7 @@ public partial class Admin_Add_user : System.Web.UI.Page
         object[] arrNames = lstNames.ToArray();
         arrFlds = lstFlds.ToArray();
 
+        Serv.APIUpdateListXML(APIListType.Users, TIPortal.ItemAttrs.ToXml("UserList", "UserItem", strUserGuid, arrNames, arrFlds, true));
         return true;
     }
 
@@ -668,7 +675,7 @@ public partial class Admin_Add_user : System.Web.UI.Page
             ListItemCollection users = TIPortal.GroupUI.GetUserList("");
 
 
-            ListItem itemExists = users.FindByText(strDispName);
+            ListItem itemExists = users == null ? null : users.FindByText(strDispName);
 
             if (itemExists == null)
             {

@@ -56,7 +56,7 @@ public partial class User_Billing : TIPortal.BillUI
         ReportingControl1.SortDirection = gvRepBilling.SortDirection.ToString();
         ReportingControl1.GridViewPageIndex = gvRepBilling.PageIndex;
         ReportingControl1.GridViewPageCount = gvRepBilling.PageCount;
-        ReportingControl1.FormName = FormName.UBilling;
+        ReportingControl1.FormName = FormName.UserBillingStatistics;
         ReportingControl1.RequestingPage = this;
         dataObject = CreateDataObject();
         ReportingControl1.Caption = TIPortal.PageUI.GetLogCaption(TIPortal.PageUI.GetPeriod(Resources.tiportal.MasterMenu_AdminEvents, Period.Start, Period.End), dataObject.converter.f_extdb);

@@ -20,6 +20,10 @@ public partial class Admin_Default : System.Web.UI.Page
 	protected HyperLink hlEvents;
 	protected Label lblEvents;
 
+	protected void Page_PreInit( object sender, EventArgs e )
+	{
+		PageUI.SetMasterPage( this );
+	}
 	protected void Page_Load( object sender, EventArgs e )
 	{
 		Master.Page.Title = PageUI.GetCaption( tiportal.MasterMenu_AdminDefault );

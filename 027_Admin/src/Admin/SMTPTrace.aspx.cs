@@ -74,7 +74,7 @@ public partial class Admin_SMTPTrace : BasePage
 		ReportingControl1.GridViewPageIndex = gvRepSMTPTrace.PageIndex;
 		ReportingControl1.GridViewPageCount = gvRepSMTPTrace.PageCount;
 		ReportingControl1.Caption = gvRepSMTPTrace.Caption;
-		ReportingControl1.FormName = FormName.fnSMTPTrace;
+		ReportingControl1.FormName = FormName.AdminTraceLetters;
 		ReportingControl1.RequestingPage = this;
 		ReportingControl1.StatisticsDataObject
 			= (TIBasicDataObject)CreateDataObject();

@@ -108,15 +108,6 @@ public class Admin_traff : TrafUI, IRequiresSessionState
     protected HtmlGenericControl divData;
     protected HtmlGenericControl divCntx;
 
-    protected DefaultProfile Profile
-    {
-        get { return Context.Profile as DefaultProfile; }
-    }
-    protected ASP.global_asax ApplicationInstance
-    {
-        get { return Context.ApplicationInstance as ASP.global_asax; }
-    }
-
     private void InitializeComponent()
     {
         this.ccCSG.RenderGraph += this.OnRenderGisto;
@@ -294,7 +285,7 @@ public class Admin_traff : TrafUI, IRequiresSessionState
             }
 
             ulong max = GetMax();
-            unit = TiUtil.GetUnitAuto(max, ref factor);
+            unit = TiUtil.GetUnitAuto(max, out factor);
 
             if (gsView.Value == svGisto)
             {
@@ -321,7 +312,7 @@ public class Admin_traff : TrafUI, IRequiresSessionState
         ReportingControl1.SortDirection = gv.SortDirection.ToString();
         ReportingControl1.GridViewPageIndex = gv.PageIndex;
         ReportingControl1.GridViewPageCount = gv.PageCount;
-        ReportingControl1.FormName = FormName.Admin_traff;
+        ReportingControl1.FormName = FormName.AdminTrafficStatistics;
 
         TrafficStattisticsParams trafParams = new TrafficStattisticsParams();
         trafParams.lbSelectedCounters = SerialControls.ListBox_Serialize(lbSelectedCounters);

@@ -19,25 +19,6 @@ using BasePages;
 
 public partial class Admin_reports : BasePage
 {
-	#region Properties
-
-	protected new System.Web.Profile.DefaultProfile Profile
-	{
-		get
-		{
-			return (System.Web.Profile.DefaultProfile)Context.Profile;
-		}
-	}
-
-	protected new ASP.global_asax ApplicationInstance
-	{
-		get
-		{
-			return (ASP.global_asax)Context.ApplicationInstance;
-		}
-	}
-
-	#endregion
 
 
 	#region Page Events

@@ -46,9 +46,6 @@ public partial class Admin_spamrules : BasePage
 
 	#region Properties
 
-	protected new System.Web.Profile.DefaultProfile Profile { get { return (System.Web.Profile.DefaultProfile)this.Context.Profile; } }
-	protected new ASP.global_asax ApplicationInstance { get { return (ASP.global_asax)this.Context.ApplicationInstance; } }
-
 	#region Spamrules
 
 	private UCmd SelCmd;
@@ -389,6 +386,13 @@ public partial class Admin_spamrules : BasePage
 			SelCmd = UCmd.Delete;
 		else
 			SelCmd = UCmd.Select;
+
+		// команды правила (не Select: GridView Mono выбирает строку только по индексу) выбирают свою строку здесь
+		if (SelCmd != UCmd.Select)
+		{
+			gvLst.SelectedIndex = ((GridViewRow)((Control)e.CommandSource).NamingContainer).RowIndex;
+			gvLst_SelectedIndexChanged(sender, e);
+		}
 	}
 
 	#endregion

@@ -86,8 +86,9 @@ public partial class Admin_Proxy : TIPortal.ProxyUI
                 Session.SessRemoveObject("ParametersForPrint");
             }
 
-            Session["ParametersForPrint"] = param;
-            TransferToPrintPage("AProxyPrint.aspx");
+            Session["dataObject"] = new GalleTia.Portal.DAL.DataProviders.Proxy(param.StartDate, param.EndDate).GetData(param).Dataset.GetXml();
+            Session["sessionTitle"] = new GalleTia.Portal.Common.ReportCaption(Resources.tiportal.Rep_BtnProxyToolTip, param.StartDate, param.EndDate, Resources.tiportal.Form_ByteText, false).ToString();
+            TransferToPrintPage("AdminProxyPrint.aspx");
         }
         else
         {
@@ -107,7 +108,7 @@ public partial class Admin_Proxy : TIPortal.ProxyUI
 
     protected void ods_ObjectCreating(object sender, ObjectDataSourceEventArgs e)
     {
-        e.ObjectInstance = CreateDataObject();
+        e.ObjectInstance = business != null ? business : CreateDataObject();
     }
 
     protected void gv_RowDataBound(object sender, GridViewRowEventArgs e)

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using TIPortalDataSetTableAdapters;
 using System.Drawing;
 
 using TrafInsp;
@@ -187,8 +186,8 @@ public partial class Admin_Tariff : System.Web.UI.Page
         timeelapsed = totaltime / (double)1048576;
         lblRxMb.Text = timeelapsed.ToString(Resources.tiportal.MbFormatString) + " " + Resources.tiportal.Tarif_Mb;
 
-        lblTxBytes.Text = tarstat.StiRxBytes.ToString("#,###");
-        timeelapsed = (double)tarstat.StiRxBytes / (double)1048576;
+        lblTxBytes.Text = tarstat.StiTxBytes.ToString("#,###");
+        timeelapsed = (double)tarstat.StiTxBytes / (double)1048576;
         lblTxMb.Text = timeelapsed.ToString(Resources.tiportal.MbFormatString) + " " + Resources.tiportal.Tarif_Mb;
 
         // фрагмент, отображающий информацию о лимитах

@@ -335,18 +335,6 @@ namespace ASP {
                     break;
             }
         }
-        
-        protected new System.Web.Profile.DefaultProfile Profile {
-            get {
-                return ((System.Web.Profile.DefaultProfile)(this.Context.Profile));
-            }
-        }
-        
-        protected global_asax ApplicationInstance {
-            get {
-                return ((global_asax)(this.Context.ApplicationInstance));
-            }
-        }
     }
 }
 /*<FILEEND name="TrafInspPortal/Orgs/Activity.aspx.cs">*/

@@ -103,7 +103,7 @@ namespace GalleTia.Portal.BLL.ContentRating
                 }
 
             }
-            return null;
+            return new List<ContentRatingMessage>();
         }
 
         private OutputParams GetData()

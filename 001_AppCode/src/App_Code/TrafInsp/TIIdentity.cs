@@ -22,6 +22,8 @@ namespace TrafInsp
         private APIPermLevel permLevel = APIPermLevel.User;
         private bool isAuth;
         private string serverName;
+        // made before the session state was there (a page's field initializer): made again once it is
+        private bool withoutSession;
 
         public static TIIdentity Current
         {
@@ -29,7 +31,7 @@ namespace TrafInsp
             {
                 HttpContext context = HttpContext.Current;
                 TIIdentity identity = (TIIdentity)context.Items[typeof(TIIdentity)];
-                if (identity == null)
+                if (identity == null || (identity.withoutSession && context.Session != null))
                 {
                     identity = new TIIdentity(context);
                     context.Items[typeof(TIIdentity)] = identity;
@@ -50,6 +52,7 @@ namespace TrafInsp
         private TIIdentity(HttpContext context)
         {
             service = new TrafInspAdminClass();
+            withoutSession = context.Session == null;
 
             string remoteUser = context.Request.ServerVariables["REMOTE_USER"];
             if (!String.IsNullOrEmpty(remoteUser) && context.Session != null)

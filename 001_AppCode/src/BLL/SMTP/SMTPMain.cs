@@ -22,8 +22,6 @@ namespace GalleTia.Portal.BLL.SMTP
 
         private SMTPParams _smtpParams;
 
-        private int _smtpMessagesCount;
-
         private DataRequester _dataRequester;
 
         public SMTPMain(SMTPParams smtpParams, DataRequester dataRequester)
@@ -34,7 +32,7 @@ namespace GalleTia.Portal.BLL.SMTP
 
         public override int GetItemsCount()
         {
-            return _smtpMessagesCount;
+            return itemCounts;
         }
 
         /// <summary>
@@ -46,7 +44,7 @@ namespace GalleTia.Portal.BLL.SMTP
             _smtpParams.AdditionalParams.StartRowIndex = startRowIndex;
             _smtpParams.AdditionalParams.MaximumRows = maximumRows;
             OutputParams outputParams = GetData();
-            _smtpMessagesCount = outputParams.ItemsCount;
+            itemCounts = outputParams.ItemsCount;
 
             List<SMTPMessage> smtpMessages = new List<SMTPMessage>();
             if (outputParams.IsDataAvailable)

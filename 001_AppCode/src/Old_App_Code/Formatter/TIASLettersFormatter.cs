@@ -18,7 +18,7 @@ public class ContentRatingDataFormatter
     public static string GetFormattedData(string xml)
     {
         string formattedRawData = xml;
-        formattedRawData = formattedRawData.Replace("&", "&amp;");
+        formattedRawData = System.Text.RegularExpressions.Regex.Replace(formattedRawData, "&(?!(amp|lt|gt|quot|apos|#[0-9]+|#x[0-9a-fA-F]+);)", "&amp;");
         TextReader reader = new StringReader(formattedRawData);
         XmlDocument xdoc = new XmlDocument();
         xdoc.XmlResolver = null;

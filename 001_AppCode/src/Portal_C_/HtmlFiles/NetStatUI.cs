@@ -766,5 +766,97 @@ namespace TIPortal
         {
             DoShowRep();
         }
+
+        /// <summary>
+        /// Рисует строки NetStat текущей страницы (dtData): гистограмму входящего и исходящего
+        /// трафика по узлам (svGisto) или круговую диаграмму по выбранной сортировке (svCircle)
+        /// </summary>
+        protected void OnRenderGisto(ZedGraph.Web.ZedGraphWeb zgw, System.Drawing.Graphics g, ZedGraph.MasterPane masterPane)
+        {
+            ZedGraph.GraphPane pane = masterPane[0];
+            string strCaption = dataObject is TIDataObjects.NetStatData ?
+                ((TIDataObjects.NetStatData)dataObject).GetCaption() : strMPTitle + "{0}";
+            pane.Title.Text = String.Format(strCaption, !String.IsNullOrEmpty(strUnit) ? ", " + strUnit : strUnit);
+            pane.Border.IsVisible = false;
+            pane.IsFontsScaled = false;
+
+            bool bData = dtData != null && dtData.Rows.Count > 0 && dtData.Columns.Contains(cstrRx);
+            if (bData)
+            {
+                int iCount = dtData.Rows.Count;
+                string[] strLabels = new string[iCount];
+                double[] rxArr = new double[iCount];
+                double[] txArr = new double[iCount];
+                double[] totalArr = new double[iCount];
+                string strFormat = ulfactor > 1 ? Resources.tiportal.CurFormatString : "";
+
+                for (int i = 0; i < iCount; i++)
+                {
+                    DataRow row = dtData.Rows[i];
+                    double.TryParse(row[cstrRx].ToString(), out rxArr[i]);
+                    double.TryParse(row[cstrTx].ToString(), out txArr[i]);
+                    rxArr[i] /= ulfactor;
+                    txArr[i] /= ulfactor;
+                    if (ddListSort.SelectedIndex == 1)
+                        totalArr[i] = txArr[i];
+                    else if (ddListSort.SelectedIndex == 2)
+                        totalArr[i] = rxArr[i] + txArr[i];
+                    else if (ddListSort.SelectedIndex == 3)
+                        totalArr[i] = rxArr[i] > txArr[i] ? rxArr[i] : txArr[i];
+                    else
+                        totalArr[i] = rxArr[i];
+
+                    // подпись: узел, а если его нет - IP
+                    string host = dtData.Columns.Contains("Host") ? row["Host"].ToString() : "";
+                    if (host.Trim().Length > 0 && host != "???")
+                        strLabels[i] = Serv.IDNToUnicode(host);
+                    else
+                        strLabels[i] = SQLite.GetIpStringFromInt(int.Parse(row["PeerIP"].ToString()));
+
+                    if (gsView.Value == svCircle)
+                        strLabels[i] = totalArr[i].ToString(strFormat) + " - " + strLabels[i];
+                }
+
+                if (gsView.Value == svCircle)
+                {
+                    pane.AddPieSlices(totalArr, strLabels);
+                    pane.Legend.IsVisible = false;
+                }
+                else
+                {
+                    ZedGraph.PointPairList rxP = new ZedGraph.PointPairList();
+                    ZedGraph.PointPairList txP = new ZedGraph.PointPairList();
+                    for (int i = 0; i < iCount; i++)
+                    {
+                        rxP.Add(rxArr[i], i);
+                        txP.Add(txArr[i], i);
+                    }
+                    ZedGraph.BarItem barRx = pane.AddBar(Resources.tiportal.Rep_RxTitle, rxP, System.Drawing.Color.SteelBlue);
+                    barRx.Bar.Fill = new ZedGraph.Fill(System.Drawing.Color.SteelBlue, System.Drawing.Color.White, System.Drawing.Color.SteelBlue, 90);
+                    ZedGraph.BarItem barTx = pane.AddBar(Resources.tiportal.Rep_TxTitle, txP, System.Drawing.Color.IndianRed);
+                    barTx.Bar.Fill = new ZedGraph.Fill(System.Drawing.Color.IndianRed, System.Drawing.Color.White, System.Drawing.Color.IndianRed, 90);
+
+                    pane.YAxis.Type = ZedGraph.AxisType.Text;
+                    pane.YAxis.Scale.TextLabels = strLabels;
+                    pane.YAxis.Scale.FontSpec.Size = 12f;
+                    pane.BarSettings.Base = ZedGraph.BarBase.Y;
+                    pane.YAxis.Scale.IsReverse = true;
+                    // общий масштаб для всех страниц гистограммы
+                    if (cbScale.Checked && dMaxXFloor > 0)
+                    {
+                        pane.XAxis.Scale.Min = 0;
+                        pane.XAxis.Scale.Max = dMaxXFloor;
+                    }
+                }
+            }
+            else
+                pane.Title.Text += ", " + Resources.tiportal.Rep_EmptyData;
+
+            pane.Chart.Fill = new ZedGraph.Fill(System.Drawing.Color.White, System.Drawing.Color.LightSteelBlue, 270F);
+            masterPane.AxisChange(g);
+
+            if (bData && gsView.Value == svGisto)
+                ZedGraph.BarItem.CreateBarLabels(pane, false, ulfactor > 1 ? Resources.tiportal.CurFormatString : "");
+        }
     }
 }

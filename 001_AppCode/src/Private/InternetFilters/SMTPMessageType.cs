@@ -8,6 +8,7 @@ namespace GalleTia.Portal.Common
     {
         All,
         Filtered,
-        Sended
+        Sended,
+        BlockedVirus
     }
 }

@@ -12,7 +12,7 @@ namespace TIEvents
         {
             System.Data.DataSet ds = new System.Data.DataSet();
             string path = System.Web.Hosting.HostingEnvironment.ApplicationPhysicalPath.ToLower();
-            string sPathXSD = path + "App_Data\\events.xsd";
+            string sPathXSD = path + "App_Data/events.xsd";
             ds.ReadXmlSchema(sPathXSD);
 
             strXmlData = (string)Serv.APIGetServerConfig(TrafInsp.ConfigRequestType.ConfigRequestTypeEvents, null, null);

@@ -853,5 +853,101 @@ namespace TIPortal
             DoShowRep();
         }
         #endregion
+
+        #region Диаграммы
+
+        /// <summary>
+        /// Вывод строк страницы отчета (dtData): гистограмма входящего и исходящего трафика
+        /// по узлам (svGisto) или круговая диаграмма по выбранной сортировке (svCircle)
+        /// </summary>
+        protected void OnRenderGisto(ZedGraphWeb zgw, Graphics g, MasterPane masterPane)
+        {
+            GraphPane pane = masterPane[0];
+            string strCaption = (dataObject is NetStatData) ? ((NetStatData)dataObject).GetCaption() : strMPTitle + "{0}";
+            pane.Title.Text = string.Format(strCaption, (!string.IsNullOrEmpty(strUnit) ? ", " + strUnit : strUnit));
+            pane.Border.IsVisible = false;
+            pane.IsFontsScaled = false;         // в масштабированных графиках не настраиваются шрифты
+
+            bool bData = (dtData != null) && (dtData.Rows.Count > 0) && dtData.Columns.Contains(cstrRx);
+            string strFormat = (ulfactor > 1) ? Resources.tiportal.CurFormatString : "";
+            if (bData)
+            {
+                int iCount = dtData.Rows.Count;
+                string[] strArrayL = new string[iCount];
+                double[] rxArr = new double[iCount];
+                double[] txArr = new double[iCount];
+                double[] totalArr = new double[iCount];
+
+                for (int i = 0; i < iCount; i++)
+                {
+                    DataRow row = dtData.Rows[i];
+                    double.TryParse(row[cstrRx].ToString(), out rxArr[i]);
+                    double.TryParse(row[cstrTx].ToString(), out txArr[i]);
+                    rxArr[i] /= ulfactor;
+                    txArr[i] /= ulfactor;
+
+                    // значение по выбранной сортировке
+                    if (ddListSort.SelectedIndex == 1)
+                        totalArr[i] = txArr[i];
+                    else if (ddListSort.SelectedIndex == 2)
+                        totalArr[i] = rxArr[i] + txArr[i];
+                    else if (ddListSort.SelectedIndex == 3)
+                        totalArr[i] = (rxArr[i] > txArr[i]) ? rxArr[i] : txArr[i];
+                    else
+                        totalArr[i] = rxArr[i];
+
+                    // подпись: узел, если его нет - IP
+                    string peerIP = SQLite.GetIpStringFromInt(int.Parse(row["PeerIP"].ToString()));
+                    string host = row["Host"].ToString();
+                    strArrayL[i] = (host.Trim().Length == 0 || host == "???") ? peerIP : host;
+
+                    if (gsView.Value == svCircle)
+                        strArrayL[i] = totalArr[i].ToString(strFormat) + " - " + strArrayL[i];
+                }
+
+                if (gsView.Value == svCircle)
+                {
+                    pane.AddPieSlices(totalArr, strArrayL);
+                    pane.Legend.IsVisible = false;
+                }
+                else
+                {
+                    PointPairList rxP = new PointPairList();
+                    PointPairList txP = new PointPairList();
+                    for (int i = 0; i < iCount; i++)
+                    {
+                        rxP.Add(rxArr[i], i);
+                        txP.Add(txArr[i], i);
+                    }
+                    BarItem barItem = pane.AddBar(Resources.tiportal.Rep_RxTitle, rxP, Color.Red);
+                    barItem.Bar.Fill = new Fill(Color.Red, Color.White, Color.Red, 90);
+                    barItem = pane.AddBar(Resources.tiportal.Rep_TxTitle, txP, Color.Blue);
+                    barItem.Bar.Fill = new Fill(Color.Blue, Color.White, Color.Blue, 90);
+
+                    pane.YAxis.Type = AxisType.Text;
+                    pane.YAxis.Scale.TextLabels = strArrayL;
+                    pane.YAxis.Scale.FontSpec.Size = 12f;
+                    pane.BarSettings.Base = BarBase.Y;
+                    pane.YAxis.Scale.IsReverse = true;
+
+                    // общая шкала для всех страниц гистограммы
+                    if (cbScale.Checked && dMaxXFloor > 0)
+                    {
+                        pane.XAxis.Scale.Min = 0;
+                        pane.XAxis.Scale.Max = dMaxXFloor;
+                    }
+                }
+            }
+            else
+                pane.Title.Text = pane.Title.Text + ", " + Resources.tiportal.Rep_EmptyData;
+
+            pane.Chart.Fill = new Fill(Color.White, Color.LightSteelBlue, 270F);
+            masterPane.AxisChange(g);
+
+            if (bData && gsView.Value == svGisto)
+                BarItem.CreateBarLabels(pane, false, strFormat);
+        }
+
+        #endregion
     }
 }

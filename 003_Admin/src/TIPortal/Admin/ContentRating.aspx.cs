@@ -59,7 +59,7 @@ namespace GalleTia.Portal.UI.Admin
                     foreach (GalleTia.Portal.Infrastructure.Message message in _business.Messages)
                     {
                         if (message.Type == GalleTia.Portal.Infrastructure.MessageType.Error ||
-                            message.Type == GalleTia.Portal.Infrastructure.MessageType.Exception)
+                            message.Type == GalleTia.Portal.Infrastructure.MessageType.Error)
                         {
                             dataPanel.Visible = false;
                             errorPanel.Visible = true;
@@ -109,15 +109,15 @@ namespace GalleTia.Portal.UI.Admin
             switch (ddlRequestsType.SelectedIndex)
             {
                 case 0:
-                    ContentRatingMessageType = GalleTia.Portal.Common.ContentRatingMessageType.New;
+                    ContentRatingMessageType = GalleTia.Portal.Common.ContentRatingMessageType.All;
                     break;
 
                 case 1:
-                    ContentRatingMessageType = GalleTia.Portal.Common.ContentRatingMessageType.Old;
+                    ContentRatingMessageType = GalleTia.Portal.Common.ContentRatingMessageType.Blocked;
                     break;
 
                 default:
-                    ContentRatingMessageType = GalleTia.Portal.Common.ContentRatingMessageType.New;
+                    ContentRatingMessageType = GalleTia.Portal.Common.ContentRatingMessageType.All;
                     break;
             }
             SortDirection sortDirection;
@@ -206,7 +206,7 @@ namespace GalleTia.Portal.UI.Admin
         
         protected void ods_ObjectCreating(object sender, ObjectDataSourceEventArgs e)
         {
-            _business = CreateBusinessObject(GalleTia.Portal.Common.DataRequester.WebInterface);
+            _business = CreateBusinessObject(GalleTia.Portal.Common.DataRequester.WebForm);
             e.ObjectInstance = _business;
         }
 
@@ -331,7 +331,7 @@ namespace GalleTia.Portal.UI.Admin
             //заново формируем параметры (все данные, относящиеся к настройке выборки отчета берутся из профайла)
             PrepareParameters();
             //полный результат запроса
-            GalleTia.Portal.BLL.ContentRating.ContentRatingMain business = new GalleTia.Portal.BLL.ContentRating.ContentRatingMain(_contentRatingParams, GalleTia.Portal.Common.DataRequester.OutForm);
+            GalleTia.Portal.BLL.ContentRating.ContentRatingMain business = new GalleTia.Portal.BLL.ContentRating.ContentRatingMain(_contentRatingParams, GalleTia.Portal.Common.DataRequester.Excel);
             
             int maximumRows = (MainProfile.RowsPerPage * gridView.PageCount);
             List<GalleTia.Portal.BLL.ContentRating.ContentRatingMessage> messages = (List<GalleTia.Portal.BLL.ContentRating.ContentRatingMessage>) business.GetData(_contentRatingParams.SortParams.SortExpression, 0, maximumRows);
@@ -362,7 +362,7 @@ namespace GalleTia.Portal.UI.Admin
             //заново формируем параметры (все данные, относящиеся к настройке выборки отчета берутся из профайла)
             PrepareParameters();
             //данные, относящиеся к текущей странице
-            GalleTia.Portal.BLL.ContentRating.ContentRatingMain business = new GalleTia.Portal.BLL.ContentRating.ContentRatingMain(_contentRatingParams, GalleTia.Portal.Common.DataRequester.OutForm);
+            GalleTia.Portal.BLL.ContentRating.ContentRatingMain business = new GalleTia.Portal.BLL.ContentRating.ContentRatingMain(_contentRatingParams, GalleTia.Portal.Common.DataRequester.Excel);
             
             int startRowIndex = (MainProfile.RowsPerPage * gridView.PageIndex);
             List<GalleTia.Portal.BLL.ContentRating.ContentRatingMessage> messages = (List<GalleTia.Portal.BLL.ContentRating.ContentRatingMessage>) business.GetData(_contentRatingParams.SortParams.SortExpression, startRowIndex, MainProfile.RowsPerPage);

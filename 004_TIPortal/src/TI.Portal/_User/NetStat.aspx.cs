@@ -16,8 +16,6 @@ public partial class UserNetStat: NetStatUI0, IRequiresSessionState
     string UserID;
     IPermissions Perm = (IPermissions)TIIdentity.Current.Permissions();
 
-    new protected System.Web.Profile.DefaultProfile Profile { get { return (System.Web.Profile.DefaultProfile)Context.Profile; } }
-    new protected ASP.global_asax ApplicationInstance { get { return (ASP.global_asax)Context.ApplicationInstance; } }
 
     public override bool TIUserPages() { return true; }
 
@@ -72,7 +70,7 @@ public partial class UserNetStat: NetStatUI0, IRequiresSessionState
        	NetStattisticsParams nsp = new NetStattisticsParams();
 		nsp.ddlUnit = ddlUnit.SelectedIndex;
         nsp.IsUserRep = TIUserPages();
-        nsp.FormName = TIPortal.FormName.NetStatistics_Eng;
+        nsp.FormName = FormName.UserNetStatistics;
         nsp.ddListSort = ddListSort.SelectedIndex;
        
         // данные для отчета
@@ -88,7 +86,7 @@ public partial class UserNetStat: NetStatUI0, IRequiresSessionState
         nsp.ulMaxSort = ulMaxSort;
 
         ReportingControl1.NetStatisticsParams = nsp;
-        ReportingControl1.FormName = TIPortal.FormName.NetStatistics_Eng;
+        ReportingControl1.FormName = FormName.UserNetStatistics;
         ReportingControl1.RequestingPage = this;
     }
 
@@ -114,6 +112,9 @@ public partial class UserNetStat: NetStatUI0, IRequiresSessionState
                     , null
                     , null
                     , ddl
+                    , DateTime.Parse(Period.strDate1)
+                    , DateTime.Parse(Period.strDate2)
+                    , null
                 );
 
     }

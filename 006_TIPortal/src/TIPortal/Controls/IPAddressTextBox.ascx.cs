@@ -169,8 +169,10 @@ public partial class IPAddressTextBox : System.Web.UI.UserControl
             return;
         }
 
-        MatchCollection mc = Regex.Matches(textToSplit, @"[\S]+", RegexOptions.Compiled);
-
+        MatchCollection mc = Regex.Matches(textToSplit, @"\d+", RegexOptions.Compiled);
+        TextBox[] boxes = { this.txtIP1, this.txtIP2, this.txtIP3, this.txtIP4 };
+        for (int i = 0; i < boxes.Length; i++)
+            boxes[i].Text = i < mc.Count ? mc[i].Value : string.Empty;
 
 
     }

@@ -22,18 +22,6 @@ public partial class Admin_Add_cash : System.Web.UI.Page
 
     #region "Properties"
 
-    protected new System.Web.Profile.DefaultProfile Profile
-    {
-        get
-        {
-            return (System.Web.Profile.DefaultProfile)this.Context.Profile;
-        }
-    }
-
-    protected new ASP.global_asax ApplicationInstance
-    {
-        get { return (ASP.global_asax)this.Context.ApplicationInstance; }
-    }
 
     #endregion
 

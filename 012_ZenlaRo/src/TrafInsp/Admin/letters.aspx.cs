@@ -34,16 +34,6 @@ public partial class Admin_letters : BasePages.BasePage
     private string cstrTraceUrl = "~/Images/good.gif";
     #endregion
     #region properties
-
-    protected new DefaultProfile Profile
-    {
-        get { return (DefaultProfile)this.Context.Profile; }
-    }
-
-    protected new ASP.global_asax ApplicationInstance
-    {
-        get { return (ASP.global_asax)this.Context.ApplicationInstance; }
-    }
     #endregion
 
     #region form events

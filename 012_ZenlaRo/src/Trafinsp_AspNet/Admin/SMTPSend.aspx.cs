@@ -39,6 +39,7 @@ public partial class Admin_SMTPSend : BasePage
         lblStrongSubject.Text = Resources.tiportal.Rep_StrongMatch + ":";
         btnClear.Text = Resources.tiportal.Rep_btnClearText;
 
+        ApplyDate12Options(this);
         lblParam.Text = Resources.tiportal.Form_ParamTitle;
 
         string RequestedRepDate = Request.QueryString["RepDate"];
@@ -63,7 +64,7 @@ public partial class Admin_SMTPSend : BasePage
         this.ReportingControl1.GridViewPageIndex = this.gvRepSMTPSend.PageIndex;
         this.ReportingControl1.GridViewPageCount = this.gvRepSMTPSend.PageCount;
         this.ReportingControl1.Caption = this.gvRepSMTPSend.Caption;
-        this.ReportingControl1.FormName = TIDataObjects.FormName.SMTPSend;
+        this.ReportingControl1.FormName = FormName.AdminPostLetters;
         this.ReportingControl1.RequestingPage = this;
         this.ReportingControl1.StatisticsDataObject = CreateDataObject();
     }

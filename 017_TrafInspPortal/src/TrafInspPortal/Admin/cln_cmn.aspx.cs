@@ -68,7 +68,7 @@ public partial class Admin_cln_cmn : System.Web.UI.Page, IRequiresSessionState
 	Object[] cfgdata;
 	try
 	{
-	    cfgdata = new Object[15];
+	    cfgdata = ItemAttrs.Read((string)Serv.APIGetServerConfig(ConfigRequestType.ReadAll, null, null), "ServerConfig", arrAttr, "ifffbiifssfi", false);
 	}
 	catch (Exception ex)
 	{
@@ -110,6 +110,7 @@ public partial class Admin_cln_cmn : System.Web.UI.Page, IRequiresSessionState
 	cfgdata[(int)UserDefault.BillAttrs.CurrencyName] = tbUnit.Text;
 	cfgdata[(int)UserDefault.BillAttrs.Credit] = double.Parse(ntbCredit.Text);
 	cfgdata[(int)UserDefault.BillAttrs.Traff3Corr] = int.Parse(ntbTxTraffCorr.Text);
+	Serv.APISetServerConfig(ConfigRequestType.ReadAll, null, ItemAttrs.ToXml("ServerConfig", null, null, arrAttr, cfgdata, false));
 	return true;
     }
 

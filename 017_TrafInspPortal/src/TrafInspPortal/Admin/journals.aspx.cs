@@ -25,7 +25,7 @@ public partial class Admin_journals : System.Web.UI.Page, IRequiresSessionState
 		    hlLetters.Visible = false;
 		    lblLetters.Visible = false;
 		}
-		if (TI.IsAVEnabled())
+		if (TI.IsAVEnabled)
 		{
 		    hlAntiVirus.Text = Resources.tiportal.MasterMenu_AdminAntiVirus;
 		    lblAntiVirus.Text = Resources.tiportal.Rep_AboutAntiVirus;

@@ -289,7 +289,7 @@ public partial class Admin_CurrStat : BasePages.BasePage
             ulMax = (ulTrrSpead < ulTxSpead) ? ulTxSpead : ulTrrSpead;
 
             strUnit = (ddlUnit.SelectedIndex > 0) ? TIPortal.PageUI.GetUnit(ddlUnit, ref ulfactor) :
-								TIPortal.TiUtil.GetUnitAuto(ulMax, ref ulfactor);
+								TIPortal.TiUtil.GetUnitAuto(ulMax, out ulfactor);
 
             ulMaxSort = ulTrrSpead;
         }

@@ -110,7 +110,7 @@ public partial class Admin_Letters : BasePages.BasePage, IRequiresSessionState
         ReportingControl1.GridViewPageIndex = gvRepLetters.PageIndex;
         ReportingControl1.GridViewPageCount = gvRepLetters.PageCount;
         ReportingControl1.Caption = gvRepLetters.Caption;
-        ReportingControl1.FormName = FormName.Antispam;
+        ReportingControl1.FormName = FormName.AdminLetters;
         ReportingControl1.RequestingPage = (BasePages.BasePage)this;
         ReportingControl1.StatisticsDataObject = CreateDataObject();
     }

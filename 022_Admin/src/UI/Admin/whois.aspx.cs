@@ -53,7 +53,7 @@ public partial class Admin_whois : BasePages.BasePage, IRequiresSessionState
             }
             catch
             {
-                output.Message(new Message(MessageType.Info, Resources.tiportal.HostNotFoundText));
+                output.Message(new Message(MessageType.Information, Resources.tiportal.HostNotFoundText));
                 return;
             }
         }
@@ -64,7 +64,7 @@ public partial class Admin_whois : BasePages.BasePage, IRequiresSessionState
             string s = _server.WhoIs(ip, sourceList.SelectedIndex);
             if (s == newLine)
             {
-                output.Message(new Message(MessageType.Info, Resources.tiportal.HostNotFoundText));
+                output.Message(new Message(MessageType.Information, Resources.tiportal.HostNotFoundText));
                 return;
             }
             string[] arr = s.Split(new string[] { newLine }, StringSplitOptions.RemoveEmptyEntries);

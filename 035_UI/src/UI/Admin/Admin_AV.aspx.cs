@@ -118,7 +118,7 @@ public partial class Admin_AV : BasePages.BasePage
 		ReportingControl1.SortDirection = gvRepAV.SortDirection.ToString();
 		ReportingControl1.GridViewPageIndex = gvRepAV.PageIndex;
 		ReportingControl1.GridViewPageCount = gvRepAV.PageCount;
-		ReportingControl1.FormName = FormName.AdminAV;
+		ReportingControl1.FormName = FormName.AntiVirusStatistics;
 		ReportingControl1.RequestingPage = (BasePages. BasePage) this;
 
 		dataObject = CreateDataObject();

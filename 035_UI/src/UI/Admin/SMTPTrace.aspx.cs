@@ -54,7 +54,7 @@ namespace GalleTia.Portal.UI.Admin
         {
             gridView.PageSize = this.MainProfile.RowsPerPage;
 
-            _business = new GalleTia.Portal.BLL.SMTP.SMTPTrace(_traceParams, DataRequester.Manual);
+            _business = new GalleTia.Portal.BLL.SMTP.SMTPTrace(_traceParams, DataRequester.WebForm);
 
             gridView.DataSource = _business.GetData(_traceParams.SortParams.SortExpression);
             gridView.DataBind();
@@ -63,7 +63,7 @@ namespace GalleTia.Portal.UI.Admin
             {
                 foreach (Message msg in _business.Messages)
                 {
-                    if ((msg.Type == MessageType.Information) || (msg.Type == MessageType.Exception))
+                    if ((msg.Type == MessageType.Information) || (msg.Type == MessageType.Error))
                     {
                         dataPanel.Visible = false;
                         errorPanel.Visible = true;

@@ -101,7 +101,7 @@ namespace GalleTia.Portal.DAL.DataProviders
       {
         try
         {
-          strIPAdd = " AND ClientIP='" + DataConverter.IPAddressToInt32(filterParams.IP) + "'";
+          strIPAdd = " AND ClientIP='" + (int)DataConverter.IPAddressToInt32(filterParams.IP) + "'";
         }
         catch (Exception)
         {
@@ -226,25 +226,25 @@ namespace GalleTia.Portal.DAL.DataProviders
           #region Sender
           else if (sortParams.SortExpression == "Sender")
           {
-            orderBy += " SendFrom " + direction;
+            orderBy += " coalesce(SMTPSendLog.MailFrom, SMTPFltLog.MailFrom) " + direction;
           }
           #endregion
           #region Recipient
           else if (sortParams.SortExpression == "Recipient")
           {
-            orderBy += " SendTo " + direction;
+            orderBy += " coalesce(SMTPSendLog.RcptTo, SMTPFltLog.RcptTo) " + direction;
           }
           #endregion
           #region Subject
           else if (sortParams.SortExpression == "Subject")
           {
-            orderBy += " SendSubj " + direction;
+            orderBy += " coalesce(SMTPSendLog.Subject, SMTPFltLog.Subject) " + direction;
           }
           #endregion
           #region Message size
           else if (sortParams.SortExpression == "Size")
           {
-            orderBy += " SendSize " + direction;
+            orderBy += " coalesce(SMTPSendLog.Size, SMTPFltLog.MessSize) " + direction;
           }
           #endregion
           else if (IsColumnName(sortParams.SortExpression))
@@ -282,6 +282,9 @@ namespace GalleTia.Portal.DAL.DataProviders
           break;
         case SMTPMessageType.Sended:
           strMessageTypeClause += " AND MessSend is not null ";
+          break;
+        case SMTPMessageType.BlockedVirus:
+          strMessageTypeClause += " AND AVState is not null ";
           break;
         default:
           strMessageTypeClause = " where (0=0) ";

@@ -173,7 +173,7 @@ namespace GalleTia.Portal.Export.MSOffice.Xslt.Excel
                 t +=
         "\r\n"+@"        <Cell ss:StyleID=""s32"">
           <Data ss:Type=""String"">
-            <xsl:value-of select=""@Accured"" />
+            <xsl:value-of select=""@Accrued"" />
           </Data>
         </Cell>";
             #endregion //Optional data columns

@@ -127,6 +127,12 @@ namespace TIDataObjects
 				GetCaption(),converter.f_extdb
 				);
 		}
+		//-----
+		protected override void SetError(string error)
+		{
+			base.SetError(error);
+			if(gridView!=null) gridView.EmptyDataText=System.Web.HttpUtility.HtmlEncode(error);
+		}
 	}
 	#endregion
 

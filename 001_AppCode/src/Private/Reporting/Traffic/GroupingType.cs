@@ -8,6 +8,7 @@ namespace GalleTia.Portal.Common.Traffic
     {
         Absent,
         Day,
-        Hour
+        Hour,
+        ByDay = Day, ByHour = Hour, DayTimePeriod = Hour
     }
 }

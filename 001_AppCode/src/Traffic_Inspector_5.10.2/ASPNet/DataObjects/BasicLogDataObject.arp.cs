@@ -18,7 +18,7 @@ namespace TIDataObjects
 {
 	public partial class BasicLogDataObject : TIPagedDataObject
 	{
-		public enum ReportType { AdminNormal, AdminDetail, User, Common = AdminNormal, All = AdminNormal, ExtInfo = AdminDetail, ubilling = User };
+		public enum ReportType { AdminNormal, AdminDetail, User, Common = AdminNormal, All = AdminNormal, ExtInfo = AdminDetail, ubilling = User, TABLE = AdminNormal };
 		private string tableName;
 		private string d1;
 		private string d2;

@@ -37,28 +37,6 @@ namespace GalleTia.Portal.UI.Admin
 		#endregion Const
 		#region User properties
 
-		/// <summary>
-		/// User profile object.
-		/// </summary>
-		protected new System.Web.Profile.DefaultProfile Profile
-		{
-			get
-			{
-				return (System.Web.Profile.DefaultProfile)Context.Profile;
-			}
-		}
-
-		/// <summary>
-		/// cast application
-		/// </summary>
-		protected new ASP.global_asax ApplicationInstance
-		{
-			get
-			{
-				return (ASP.global_asax)Context.ApplicationInstance;
-			}
-		}
-
 		#endregion Properties
 
 		protected void GenTextResponse(string Text)

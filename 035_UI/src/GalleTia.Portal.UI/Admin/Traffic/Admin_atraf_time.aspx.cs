@@ -7,6 +7,7 @@ using System.Web.UI.HtmlControls;
 using AjaxControlToolkit;
 using GalleTia.Portal.UI.Controls;
 using GalleTia.Portal.BLL.Traffic;
+using OnTime = GalleTia.Portal.BLL.Traffic.OnTime;
 using GalleTia.Portal.Infrastructure;
 using GalleTia.Portal.Export;
 using GalleTia.Portal.Export.MSOffice.Xslt.Excel;
@@ -38,7 +39,7 @@ namespace GalleTia.Portal.UI.Admin
         protected override void OnLoad(EventArgs e)
         {
             WebControl[] EditableControls = {ddlUserGroup, ddlExtGroup, btBuildReport, btnStartG, btnPrevG, btnNextG, btnEndG};
-            base.InitControls(Resources.tiportal.Form_TraffTime, lblNoInfo, Tabs, ddlUserGroup, ddlExtGroup, ddlTariff, null, Period.Start.ToString(), Period.End.ToString(), hfLsts, cbRx, cbTx, cbCache, cbRxMail, cbAccrued, lbSelectedCounters, lbExistClients, lbExistGroups, lbExistCounters, divCntx, divData, EditableControls);
+            base.InitControls(Resources.tiportal.Form_TraffTime, lblNoInfo, Tabs, ddlUserGroup, ddlExtGroup, ddlTariff, null, Period.Start.ToString(), Period.End.ToString(), hfLsts, cbRx, cbTx, cbCache, cbRxMail, cbAccrued, lbSelectedCounters, lbExistClients, lbExistGroups, lbExistCounters, divCntx, divData, EditableControls, null);
             _columns = new bool[] { cbRx.Checked, cbTx.Checked, cbCache.Checked, cbRxMail.Checked, cbAccrued.Checked };
             if (TIPortal.TI.IsAdmin())
             {
@@ -84,7 +85,7 @@ namespace GalleTia.Portal.UI.Admin
             }
             // Экспорт в файл
             OnTimeParams p = GetParameters();
-            var bl = new OnTimeBusiness(p);
+            var bl = new OnTimeBusiness2(p);
             OnTime.ListData data = (OnTime.ListData)bl.GetData();
             TrafTime prm = new TrafTime(p.Columns, p.grouping);
             Excel excel = new Excel(Page.Response, data.ToXml(), bl.Caption);
@@ -183,7 +184,7 @@ namespace GalleTia.Portal.UI.Admin
                 return;
 
             OnTimeParams p = GetParameters();
-            var bl = new OnTimeBusiness(p);
+            var bl = new OnTimeBusiness2(p);
             _data = (List<OnTime.Record>)bl.GetData();
 
             if (bl.Messages.Count > 0)

@@ -19,8 +19,8 @@ public partial class User_Tariff : System.Web.UI.Page
 	private ITrafInspAdmin Serv = TIIdentity.Current.TIService();
 	private IPermissions Perm = TIIdentity.Current.Permissions();
 
-	private TIPortal.TariffDescData tardesc;
-	private TIPortal.StatTariffItem tarstat;
+	private TariffDescData tardesc;
+	private StatTariffItem tarstat;
 
 	#endregion privVars
 
@@ -223,9 +223,9 @@ public partial class User_Tariff : System.Web.UI.Page
 			+ " " + Resources.tiportal.Tarif_Mb; 
 
 		// Outgoing traffic 
-		lblTxBytes.Text = tarstat.StiRxBytes.ToString("#,###");
+		lblTxBytes.Text = tarstat.StiTxBytes.ToString("#,###");
 
-		double txMb = tarstat.StiRxBytes / (1024.0 * 1024);
+		double txMb = tarstat.StiTxBytes / (1024.0 * 1024);
 		lblTxMb.Text = txMb.ToString(Resources.tiportal.MbFormatString)
 			+ " " + Resources.tiportal.Tarif_Mb;
 

@@ -17,6 +17,7 @@ public partial class Print_UserBillingPrint : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        UserID = TrafInsp.TIIdentity.Current.Permissions().TIUserGUID().ToUpper();
         XmlDataSource1.Data = (TIAspNet.Session.Current["dataObject"]).ToString();
 
         string gvCaption = ((TIAspNet.Session.Current["sessionTitle"]).ToString());

@@ -23,7 +23,7 @@ namespace GalleTia.Portal.UI.Print.Traffic
     protected void Page_Load(object sender, EventArgs e)
     {
       OnTimeParams parameters = (OnTimeParams)TIAspNet.Session.Current["ParametersForPrint"];
-      OnTimeBusiness business = new OnTimeBusiness(parameters);
+      OnTimeBusiness2 business = new OnTimeBusiness2(parameters);
       GalleTia.Portal.BLL.Traffic.OnTime.ListData list = (GalleTia.Portal.BLL.Traffic.OnTime.ListData)business.GetData();
 
       dataPanel.Visible = business.IsDataAvailable;

@@ -193,7 +193,7 @@ namespace GalleTia.Portal.UI.Admin
                     smtpMessageType = SMTPMessageType.All;
                     break;
                 case 1:
-                    smtpMessageType = SMTPMessageType.Blocked;
+                    smtpMessageType = SMTPMessageType.Filtered;
                     break;
                 case 2:
                     smtpMessageType = SMTPMessageType.BlockedVirus;
@@ -231,21 +231,21 @@ namespace GalleTia.Portal.UI.Admin
                     case (int)SMTPMessagesSortDirection.New:
                         if (string.IsNullOrEmpty(_sortDirection))
                         {
-                            _sortDirection = sortDirection.ToString();
+                            _sortDirection = SortDirection.Descending.ToString();
                             _sortExpression = "Time";
                         }
                         break;
                     case (int)SMTPMessagesSortDirection.Old:
                         if (string.IsNullOrEmpty(_sortDirection))
                         {
-                            _sortDirection = sortDirection.ToString();
+                            _sortDirection = SortDirection.Ascending.ToString();
                             _sortExpression = "Time";
                         }
                         break;
                     case (int)SMTPMessagesSortDirection.Size:
                         if (string.IsNullOrEmpty(_sortDirection))
                         {
-                            _sortDirection = sortDirection.ToString();
+                            _sortDirection = SortDirection.Descending.ToString();
                             _sortExpression = "Size";
                         }
                         break;
@@ -295,7 +295,7 @@ namespace GalleTia.Portal.UI.Admin
         /// <param name="e"></param>
         protected void ods_ObjectCreating(object sender, ObjectDataSourceEventArgs e)
         {
-            _business = CreateBusinessObject(DataRequester.Data);
+            _business = CreateBusinessObject(DataRequester.WebForm);
             e.ObjectInstance = _business;
         }
 
@@ -384,8 +384,8 @@ namespace GalleTia.Portal.UI.Admin
                 if (!string.IsNullOrEmpty(senderStr))
                 {
                     own = "\"";
-                    supp1 = "&lt;";
-                    supp2 = "&gt;";
+                    supp1 = "<";
+                    supp2 = ">";
 
                     //подстрока с реальным именем отправителя
                     if (senderStr.Contains(own))
@@ -546,7 +546,7 @@ namespace GalleTia.Portal.UI.Admin
         {
             PrepareParameters();         
 
-            SMTPMain business = new SMTPMain(_smtpParams, DataRequester.ExcelExport);
+            SMTPMain business = new SMTPMain(_smtpParams, DataRequester.Excel);
             int rowsPerPage = MainProfile.RowsPerPage * gridView.PageCount;
 
             List<SMTPMessage> _data = (List<SMTPMessage>)business.GetData(_smtpParams.SortParams.SortExpression, 0, rowsPerPage);
@@ -577,7 +577,7 @@ namespace GalleTia.Portal.UI.Admin
         {
             PrepareParameters();
 
-            SMTPMain business = new SMTPMain(_smtpParams, DataRequester.ExcelExport);
+            SMTPMain business = new SMTPMain(_smtpParams, DataRequester.Excel);
             int startRow = MainProfile.RowsPerPage * gridView.PageIndex;
 
             List <SMTPMessage> _data = (List<SMTPMessage>)business.GetData(_smtpParams.SortParams.SortExpression, startRow, MainProfile.RowsPerPage);
@@ -754,7 +754,8 @@ namespace GalleTia.Portal.UI.Admin
         /// <param name="args"></param>
         protected void ServerValidateSizeTextBoxesRange(object sender, ServerValidateEventArgs args)
         {
-            if (int.Parse(txtByteSizeFrom.Text) < int.Parse(txtByteSizeTo.Text))
+            long sizeFrom, sizeTo;
+            if (long.TryParse(txtByteSizeFrom.Text, out sizeFrom) && long.TryParse(txtByteSizeTo.Text, out sizeTo) && sizeFrom < sizeTo)
             {
                 args.IsValid = true;
             }

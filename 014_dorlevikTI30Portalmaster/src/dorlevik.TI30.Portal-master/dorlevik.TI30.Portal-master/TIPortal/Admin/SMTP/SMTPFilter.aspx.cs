@@ -72,7 +72,7 @@ namespace GalleTia.Portal.UI.Admin
             //подкачка настроек из профиля
             gridView.PageSize = MainProfile.RowsPerPage;
 
-            _business = new GalleTia.Portal.BLL.SMTP.SMTPFilter(_filterParams, DataRequester.Data);
+            _business = new GalleTia.Portal.BLL.SMTP.SMTPFilter(_filterParams, DataRequester.WebForm);
             gridView.DataSource = _business.GetData(_filterParams.SortParams.SortExpression);
             gridView.DataBind();
 

@@ -23,7 +23,7 @@ using TIPortal;
 using ComCnst = TIDataObjects.Constants;
 using TrafInsp;
 
-public partial class Admin_atraf_speed : TrafUI, IRequiresSessionState
+public partial class Admin_atraf_speed : TrafUI2, IRequiresSessionState
 {
     private int igCntGraph = 0;
     private ZedGraphWeb ccCSG = null;
@@ -91,7 +91,7 @@ public partial class Admin_atraf_speed : TrafUI, IRequiresSessionState
     protected override void OnLoad(EventArgs e)
     {
         WebControl[] valids = { ddlUserGroup, ddlExtGroup, Period.BtnShow, Period.BtnDateNow, Period.BtnDateYest, Period.BtnThisMonth, Period.BtnLastMonth };
-        InitControls( Resources.tiportal.Form_TraffSpeed, lblNoInfo, Tabs, ddlUserGroup, ddlExtGroup, Period.tbDateStart, Period.tbDateEnd, hfLsts, cbRx, cbTx, cbCache, cbRxMail, null, lbSelectedCounters,
+        InitControls( Resources.tiportal.Form_TraffSpeed, lblNoInfo, Tabs, ddlUserGroup, ddlExtGroup, Period.strDate1, Period.strDate2, hfLsts, cbRx, cbTx, cbCache, cbRxMail, null, lbSelectedCounters,
                     lbExistClients, lbExistGroups, lbExistCounters, divCntx, divData, valids, null);
    
         if (TIPortal.TI.IsAdmin())
@@ -169,7 +169,7 @@ public partial class Admin_atraf_speed : TrafUI, IRequiresSessionState
                 DataSet ds = ts.GetData(null);
 
                 this.dtData = ds.Tables[0];
-                this.dbType = ts.GetDBType();
+                this.dbType = ts.dbType;
 
 
                 this.lblCapData.Text = SetCaption();

@@ -1,0 +1,10 @@
+public partial class Print_AntiVirusStatisticsPrint {
+    
+    /// <summary>XmlDataSource1 control.</summary>
+    /// <remarks>Auto-generated field.</remarks>
+    protected global::System.Web.UI.WebControls.XmlDataSource XmlDataSource1;
+    
+    /// <summary>GridView1 control.</summary>
+    /// <remarks>Auto-generated field.</remarks>
+    protected global::System.Web.UI.WebControls.GridView GridView1;
+}

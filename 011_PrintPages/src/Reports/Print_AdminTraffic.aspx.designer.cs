@@ -1,0 +1,15 @@
+public partial class Print_AdminTrafficPrint {
+    
+    
+    /// <summary>form1 control.</summary>
+    /// <remarks>Auto-generated field.</remarks>
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    
+    /// <summary>XmlDataSource1 control.</summary>
+    /// <remarks>Auto-generated field.</remarks>
+    protected global::System.Web.UI.WebControls.XmlDataSource XmlDataSource1;
+    
+    /// <summary>GridView1 control.</summary>
+    /// <remarks>Auto-generated field.</remarks>
+    protected global::System.Web.UI.WebControls.GridView GridView1;
+}

@@ -1,0 +1,51 @@
+<%@ Page Language="C#" MasterPageFile="~/MasterPage.master" Inherits="Admin_SMTPSend" %>
+<%@ Register TagPrefix="uc" TagName="DatePeriod" Src="~/Controls/DatePeriod.ascx" %>
+<%@ Register TagPrefix="uc" TagName="ReportingControl" Src="~/Controls/ReportingControl.ascx" %>
+<asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+    <asp:Label ID="lblNoInfo" runat="server" Visible="false" />
+    <div id="divCntx" runat="server">
+        <div class="lgrtit"><asp:Label ID="lblParam" runat="server" /></div>
+        <table>
+            <tr>
+                <td><asp:Label ID="lblSender" runat="server" /></td>
+                <td><asp:TextBox ID="txbSender" runat="server" /></td>
+                <td><asp:Label ID="lblStrongSender" runat="server" /></td>
+                <td><asp:CheckBox ID="cbStrongSender" runat="server" /></td>
+            </tr>
+            <tr>
+                <td><asp:Label ID="lblRecipient" runat="server" /></td>
+                <td><asp:TextBox ID="txbRecipient" runat="server" /></td>
+                <td><asp:Label ID="lblStrongRecipient" runat="server" /></td>
+                <td><asp:CheckBox ID="cbStrongRecipient" runat="server" /></td>
+            </tr>
+            <tr>
+                <td><asp:Label ID="lblSubject" runat="server" /></td>
+                <td><asp:TextBox ID="txbSubject" runat="server" /></td>
+                <td><asp:Label ID="lblStrongSubject" runat="server" /></td>
+                <td><asp:CheckBox ID="cbStrongSubject" runat="server" /></td>
+            </tr>
+        </table>
+        <asp:Button ID="btnClear" runat="server" CausesValidation="false"
+            OnClientClick="var e=this.form.elements;for(var i=0;i!=e.length;i++){if(/txb(Sender|Recipient|Subject)$/.test(e[i].id))e[i].value='';if(/cbStrong/.test(e[i].id))e[i].checked=false;}return false;" />
+        <uc:DatePeriod ID="Period" runat="server" OnBtnShowClick="btnShow_Click" OnBtnDateNowClick="btnDateNow_Click"
+            OnBtnDateYestClick="btnDateYest_Click" OnBtnThisMonthClick="btnThisMonth_Click" OnBtnLastMonthClick="btnLastMonth_Click" />
+        <asp:Panel ID="Panel1" runat="server" Visible="false">
+            <uc:ReportingControl ID="ReportingControl1" runat="server" OnButtonsClicked="ReportingControl_ButtonsClicked" />
+        </asp:Panel>
+        <asp:GridView ID="gvRepSMTPSend" runat="server" DataSourceID="ods" Visible="false" AutoGenerateColumns="false"
+            AllowPaging="true" AllowSorting="true" CssClass="gridStyle" Width="100%"
+            EmptyDataText="There are no data" OnRowDataBound="gvRepSMTPSend_RowDataBound">
+            <Columns>
+                <asp:BoundField DataField="Time" SortExpression="Time" />
+                <asp:BoundField DataField="Size" SortExpression="Size" />
+                <asp:BoundField DataField="MailFrom" SortExpression="MailFrom" />
+                <asp:BoundField DataField="RcptTo" SortExpression="RcptTo" />
+                <asp:BoundField DataField="Subject" SortExpression="Subject" />
+            </Columns>
+        </asp:GridView>
+        <asp:ObjectDataSource ID="ods" runat="server" TypeName="TIDataObjects.SMTPSendDataObject"
+            SelectMethod="GetData" SelectCountMethod="GetCountRecords" EnablePaging="true"
+            SortParameterName="sortExpression" StartRowIndexParameterName="startRowIndex"
+            MaximumRowsParameterName="maximumRows" OnObjectCreating="ods_ObjectCreating" />
+    </div>
+</asp:Content>

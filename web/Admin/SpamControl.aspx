@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="GalleTia.Portal.UI.Admin.SpamControl" %>

@@ -1,0 +1,26 @@
+<%@ Page Language="C#" Inherits="Print_AdminLettersPrint" %>
+<!DOCTYPE html>
+<html>
+<head runat="server">
+    <title>Traffic Inspector</title>
+    <link href="~/Styles.css" rel="stylesheet" type="text/css" runat="server" />
+</head>
+<body>
+    <form id="form1" runat="server">
+        <asp:XmlDataSource ID="XmlDataSource1" runat="server" XPath="/*/Row" EnableCaching="false" />
+        <asp:GridView ID="GridView1" runat="server" DataSourceID="XmlDataSource1" AutoGenerateColumns="false"
+            CssClass="gridStyle" Width="100%" OnRowDataBound="GridView1_RowDataBound">
+            <Columns>
+                <asp:BoundField DataField="Time" />
+                <asp:BoundField DataField="ClientIP" />
+                <asp:BoundField DataField="MailFrom" />
+                <asp:BoundField DataField="RcptTo" />
+                <asp:BoundField DataField="Subject" />
+                <asp:BoundField DataField="StatusLetter" />
+                <asp:BoundField DataField="AVState" />
+                <asp:BoundField DataField="Size" />
+            </Columns>
+        </asp:GridView>
+    </form>
+</body>
+</html>

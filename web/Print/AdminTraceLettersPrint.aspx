@@ -1,0 +1,28 @@
+<%@ Page Language="C#" Inherits="Print_AdminTraceLettersPrint" %>
+<!DOCTYPE html>
+<html>
+<head runat="server">
+    <title>Traffic Inspector</title>
+    <link href="~/Styles.css" rel="stylesheet" type="text/css" runat="server" />
+</head>
+<body>
+    <form id="form1" runat="server">
+        <asp:XmlDataSource ID="XmlDataSource1" runat="server" XPath="/*/Row" EnableCaching="false" />
+        <asp:GridView ID="GridView1" runat="server" DataSourceID="XmlDataSource1" AutoGenerateColumns="false"
+            CssClass="gridStyle" Width="100%" OnRowDataBound="GridView1_RowDataBound">
+            <Columns>
+                <asp:BoundField DataField="Time" />
+                <asp:BoundField DataField="ClientIP" />
+                <asp:BoundField DataField="SMTPRecv" />
+                <asp:BoundField DataField="SMTPSend" />
+                <asp:BoundField DataField="Rx" />
+                <asp:BoundField DataField="Tx" />
+                <asp:BoundField DataField="Rule" />
+                <asp:BoundField DataField="Action" />
+                <asp:BoundField DataField="Weigh" />
+                <asp:BoundField DataField="Tag" />
+            </Columns>
+        </asp:GridView>
+    </form>
+</body>
+</html>
