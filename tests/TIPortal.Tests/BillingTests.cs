@@ -291,12 +291,13 @@ insert into UserTrafficLog(GUID, Time, Tariff, StartSession, RxBytes, TxBytes, C
             site.Sql($"insert into AdminLog(Time, Login, PermLevel, AdminGroup, ChangeFlag, Disabled) values " +
                 $"(strftime('%Y-%m-%d %H:%M:%S', 'now'), 'off{tag}', 'Admin', '', 16, -1);");  // disabled
 
+            site.Sql($"update AdminLog set Time = '2020-03-15 10:00:00' where Login in ('new{tag}', 'off{tag}');"); // a day of their own
             var b = site.Browser().Login(login, "pw60");
             b.Get("Admin/AdminLog.aspx");
             Assert.DoesNotContain("new" + tag, b.Html);
             b.Click("btnShow", new Dictionary<string, string>
             {
-                ["txbFDateStart"] = Date(DateTime.Now.AddDays(-1)), ["txbFDateEnd"] = Date(DateTime.Now.AddDays(2)),
+                ["txbFDateStart"] = Date(new DateTime(2020, 3, 15)), ["txbFDateEnd"] = Date(new DateTime(2020, 3, 16)),
             });
 
             var rows = Regex.Matches(b.Html, "<tr>(.*?)</tr>", RegexOptions.Singleline)

@@ -36,16 +36,16 @@
             AllowPaging="true" AllowSorting="true" CssClass="gridStyle" Width="100%"
             EmptyDataText="There are no data" OnRowDataBound="gvRepSMTPSend_RowDataBound">
             <Columns>
-                <asp:BoundField DataField="Time" SortExpression="Time" />
-                <asp:BoundField DataField="ClientIP" SortExpression="ClientIP" />
-                <asp:BoundField DataField="MessSize" SortExpression="MessSize" />
-                <asp:BoundField DataField="MailFrom" SortExpression="MailFrom" />
-                <asp:BoundField DataField="RcptTo" SortExpression="RcptTo" />
-                <asp:BoundField DataField="Subject" SortExpression="Subject" />
-                <asp:BoundField DataField="State" SortExpression="State" />
-                <asp:BoundField DataField="Rule" SortExpression="Rule" />
-                <asp:BoundField DataField="Reason" SortExpression="Reason" />
-                <asp:BoundField DataField="ReasonInfo" SortExpression="ReasonInfo" />
+                <asp:BoundField DataField="Time" HeaderText="Time" SortExpression="Time" />
+                <asp:BoundField DataField="ClientIP" HeaderText="IP" SortExpression="ClientIP" />
+                <asp:BoundField DataField="MessSize" HeaderText="Size" SortExpression="MessSize" />
+                <asp:BoundField DataField="MailFrom" HeaderText="Sender" SortExpression="MailFrom" />
+                <asp:BoundField DataField="RcptTo" HeaderText="Recipient" SortExpression="RcptTo" />
+                <asp:BoundField DataField="Subject" HeaderText="Subject" SortExpression="Subject" />
+                <asp:BoundField DataField="State" HeaderText="Event" SortExpression="State" />
+                <asp:BoundField DataField="Rule" HeaderText="Rule" SortExpression="Rule" />
+                <asp:BoundField DataField="Reason" HeaderText="Reason" SortExpression="Reason" />
+                <asp:BoundField DataField="ReasonInfo" HeaderText="Details" SortExpression="ReasonInfo" />
             </Columns>
         </asp:GridView>
         <asp:ObjectDataSource ID="ods" runat="server" TypeName="TIDataObjects.SMTPFilteredDataObject"

@@ -51,14 +51,14 @@
             AllowPaging="true" AllowSorting="true" CssClass="gridStyle" Width="100%"
             EmptyDataText="There are no data" OnRowDataBound="gvRepLetters_RowDataBound">
             <Columns>
-                <asp:BoundField DataField="Time" SortExpression="Time" />
-                <asp:BoundField DataField="ClientIP" SortExpression="ClientIP" />
-                <asp:BoundField DataField="MailFrom" SortExpression="MailFrom" />
-                <asp:BoundField DataField="RcptTo" SortExpression="RcptTo" />
-                <asp:BoundField DataField="Subject" SortExpression="Subject" />
-                <asp:BoundField DataField="StatusLetter" SortExpression="StatusLetter" />
-                <asp:BoundField DataField="AVState" SortExpression="AVState" />
-                <asp:BoundField DataField="Size" SortExpression="Size" />
+                <asp:BoundField DataField="Time" HeaderText="Time" SortExpression="Time" />
+                <asp:BoundField DataField="ClientIP" HeaderText="IP" SortExpression="ClientIP" />
+                <asp:BoundField DataField="MailFrom" HeaderText="Sender" SortExpression="MailFrom" />
+                <asp:BoundField DataField="RcptTo" HeaderText="Recipient" SortExpression="RcptTo" />
+                <asp:BoundField DataField="Subject" HeaderText="Subject" SortExpression="Subject" />
+                <asp:BoundField DataField="StatusLetter" HeaderText="Tag" SortExpression="StatusLetter" />
+                <asp:BoundField DataField="AVState" HeaderText="Antivirus" SortExpression="AVState" />
+                <asp:BoundField DataField="Size" HeaderText="Size" SortExpression="Size" />
             </Columns>
         </asp:GridView>
         <asp:ObjectDataSource ID="ods" runat="server" TypeName="TIDataObjects.LettersListDataObject"

@@ -36,11 +36,11 @@
             AllowPaging="true" AllowSorting="true" CssClass="gridStyle" Width="100%"
             EmptyDataText="There are no data" OnRowDataBound="gvRepSMTPSend_RowDataBound">
             <Columns>
-                <asp:BoundField DataField="Time" SortExpression="Time" />
-                <asp:BoundField DataField="Size" SortExpression="Size" />
-                <asp:BoundField DataField="MailFrom" SortExpression="MailFrom" />
-                <asp:BoundField DataField="RcptTo" SortExpression="RcptTo" />
-                <asp:BoundField DataField="Subject" SortExpression="Subject" />
+                <asp:BoundField DataField="Time" HeaderText="Time" SortExpression="Time" />
+                <asp:BoundField DataField="Size" HeaderText="Size" SortExpression="Size" />
+                <asp:BoundField DataField="MailFrom" HeaderText="Sender" SortExpression="MailFrom" />
+                <asp:BoundField DataField="RcptTo" HeaderText="Recipient" SortExpression="RcptTo" />
+                <asp:BoundField DataField="Subject" HeaderText="Subject" SortExpression="Subject" />
             </Columns>
         </asp:GridView>
         <asp:ObjectDataSource ID="ods" runat="server" TypeName="TIDataObjects.SMTPSendDataObject"

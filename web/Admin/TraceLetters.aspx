@@ -13,16 +13,16 @@
             AllowPaging="true" AllowSorting="true" CssClass="gridStyle" Width="100%"
             EmptyDataText="There are no data" OnRowDataBound="gvRepSMTPSend_RowDataBound">
             <Columns>
-                <asp:BoundField DataField="Time" SortExpression="Time" />
-                <asp:BoundField DataField="ClientIP" SortExpression="ClientIP" />
-                <asp:BoundField DataField="SMTPRecv" SortExpression="SMTPRecv" />
-                <asp:BoundField DataField="SMTPSend" SortExpression="SMTPSend" />
-                <asp:BoundField DataField="Rx" SortExpression="Rx" />
-                <asp:BoundField DataField="Tx" SortExpression="Tx" />
-                <asp:BoundField DataField="Rule" SortExpression="Rule" />
-                <asp:BoundField DataField="Action" SortExpression="Action" />
-                <asp:BoundField DataField="Weigh" SortExpression="Weigh" />
-                <asp:BoundField DataField="Tag" SortExpression="Tag" />
+                <asp:BoundField DataField="Time" HeaderText="Time" SortExpression="Time" />
+                <asp:BoundField DataField="ClientIP" HeaderText="IP" SortExpression="ClientIP" />
+                <asp:BoundField DataField="SMTPRecv" HeaderText="Sender" SortExpression="SMTPRecv" />
+                <asp:BoundField DataField="SMTPSend" HeaderText="SMTP response" SortExpression="SMTPSend" />
+                <asp:BoundField DataField="Rx" HeaderText="Received" SortExpression="Rx" />
+                <asp:BoundField DataField="Tx" HeaderText="Sent" SortExpression="Tx" />
+                <asp:BoundField DataField="Rule" HeaderText="Rule" SortExpression="Rule" />
+                <asp:BoundField DataField="Action" HeaderText="Action" SortExpression="Action" />
+                <asp:BoundField DataField="Weigh" HeaderText="Weight" SortExpression="Weigh" />
+                <asp:BoundField DataField="Tag" HeaderText="Tag" SortExpression="Tag" />
             </Columns>
         </asp:GridView>
         <asp:ObjectDataSource ID="ods" runat="server" TypeName="TIDataObjects.SMTPTraceDataObject"

@@ -12,7 +12,7 @@ public partial class Admin_sendmsg : BasePage, System.Web.SessionState.IRequires
 {
     protected override void OnLoad(EventArgs e)
     {
-        Master.Page.Title = PageUI.GetCaption(Resources.tiportal.MasterMenu_AdminProxy);
+        Master.Page.Title = PageUI.GetCaption(Resources.tiportal.MasterMenu_AdminSendMsg);
 
         if (TI.IsAdmin())
         {

@@ -60,7 +60,7 @@ public partial class Admin_Proxy : TIPortal.ProxyUI
     protected override void ShowRep()
     {
         base.ShowRep();
-        if (!PutMessages())
+        if (IsValid && !PutMessages())
         {
             ReportingControl1.GridCaption.Text = GetGridCaption(business.Caption);
             ReportingControl1.VisiblePrintAndExportCtrl = business.IsDataAvailable;
