@@ -330,7 +330,7 @@ namespace TIPortal.Tests
         }
 
         [Fact]
-        public void AccountPages_ShowNothingToOthersThanAdministrators()
+        public void P09_AdminGateShowsNothingToOthersThanAdministrators()
         {
             string ip = site.NewIp();
             string user = AddUser(Unique("p50tiu"), "", "", 10, 10, ip);

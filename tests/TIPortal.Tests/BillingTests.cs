@@ -187,7 +187,7 @@ insert into UserLog(LogRef, BillState, Date1, Date2, AddCash, AdminName, AdminNo
         }
 
         [Fact]
-        public void P64_PrintAndExcelGiveTheJournalsRows()
+        public void P15_P64_PrintAndExcelGiveTheJournalsRows()
         {
             string login = "print64" + Id();
             site.AddAdmin(login, "pw64");

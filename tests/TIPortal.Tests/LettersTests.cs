@@ -178,6 +178,17 @@ insert into AVLog(Time, UserGUID, Engine, Service, VirType, VirSubType, VirName,
         }
 
         [Fact]
+        public void P11_PeriodButtonsSetTheDates()
+        {
+            var browser = Admin();
+            browser.Get("Admin/Letters.aspx");
+            browser.Click("btnLastMonth");
+            var first = DateTime.Now.AddDays(1 - DateTime.Now.Day);
+            Assert.Equal(first.AddMonths(-1).ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), browser.Value("txbFDateStart"));
+            Assert.Equal(first.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), browser.Value("txbFDateEnd"));
+        }
+
+        [Fact]
         public void P42_BlockLettersFromTheListShowsTheBlockReason()
         {
             var m = AddMail(new DateTime(2019, 3, 6), 33);
@@ -222,7 +233,7 @@ insert into AVLog(Time, UserGUID, Engine, Service, VirType, VirSubType, VirName,
         }
 
         [Fact]
-        public void S05_PrintOfTheLettersListShowsTheSameRows()
+        public void P14_S05_PrintOfTheLettersListShowsTheSameRows()
         {
             var m = AddMail(new DateTime(2019, 3, 8), 35);
             var browser = Admin();

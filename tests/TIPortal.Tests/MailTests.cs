@@ -267,7 +267,7 @@ insert into AVLog(Time, UserGUID, Engine, Service, VirType, VirSubType, VirName,
         }
 
         [Fact]
-        public void P73_PrintAndExcelOfTheLettersGiveTheSameRows()
+        public void P16_P17_P73_PrintAndExcelOfTheLettersGiveTheSameRows()
         {
             var m = AddMail(new DateTime(2018, 4, 6));
             var browser = Admin();
@@ -324,7 +324,7 @@ insert into AVLog(Time, UserGUID, Engine, Service, VirType, VirSubType, VirName,
         }
 
         [Fact]
-        public void S06_PrintOfTheBusinessLayerAntivirusLogShowsTheSameRow()
+        public void P18_S06_PrintOfTheBusinessLayerAntivirusLogShowsTheSameRow()
         {
             var m = AddMail(new DateTime(2018, 4, 9));
             var browser = Admin();
