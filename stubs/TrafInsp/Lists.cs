@@ -380,6 +380,9 @@ namespace TrafInsp
                         text = Bool(value);
                         break;
                     case 'd':
+                        DateTime? time = Db.ToTime(value);
+                        if (time == null || time.Value.Year <= 1899)
+                            continue;   // a time that is not set: the readers take a missing attribute so
                         text = DateText(value);
                         break;
                     case 'a':
