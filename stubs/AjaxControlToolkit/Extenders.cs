@@ -1,10 +1,12 @@
 // Stand-in for the AjaxControlToolkit vendor library, written from the portal's callers.
-// The extenders render nothing and leave their target control as it is. They keep the settings
-// the code and the markup give them; a markup attribute without a property here is accepted
-// and kept as a plain attribute.
+// The extenders render nothing and leave their target control as it is, but for the filtered text
+// box's key-press script. They keep the settings the code and the markup give them; a markup
+// attribute without a property here is accepted and kept as a plain attribute.
 using System;
 using System.Collections.Generic;
+using System.Web;
 using System.Web.UI;
+using System.Web.UI.WebControls;
 
 namespace AjaxControlToolkit
 {
@@ -61,6 +63,22 @@ namespace AjaxControlToolkit
 
     public class FilteredTextBoxExtender : ExtenderControlBase
     {
+        /// <summary>
+        /// Lets the target text box take only the keys its FilterType names: "Numbers" the digits,
+        /// "Custom" the ValidChars
+        /// </summary>
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            string filter = GetAttribute("FilterType") ?? "";
+            string allowed = (filter.Contains("Numbers") ? "0123456789" : "") + (filter.Contains("Custom") ? GetAttribute("ValidChars") : "");
+            WebControl target = NamingContainer.FindControl(TargetControlID) as WebControl;
+            if (target != null)
+            {
+                target.Attributes["onkeypress"] = "var c = event.charCode || event.keyCode; return c < 32 || '" +
+                    HttpUtility.JavaScriptStringEncode(allowed) + "'.indexOf(String.fromCharCode(c)) != -1;";
+            }
+        }
     }
 
     public class CollapsiblePanelExtender : ExtenderControlBase

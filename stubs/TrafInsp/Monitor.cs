@@ -1,7 +1,7 @@
 // Stand-in for the Traffic Inspector server's COM API (written from the portal's callers), not the real product.
-// The state of one client for the live client monitor (TIMonitor.Data): two arrays of values, as an
-// automation server returns VARIANT arrays, read from the client's rows (Users, its group, tariff,
-// counters of TariffData, pop-up message and advanced attributes).
+// The state of one client or account group for the live client monitor (TIMonitor.Data): two arrays of
+// values, as an automation server returns VARIANT arrays, read from the client's rows (Users or AccGroups,
+// its group, tariff, counters of TariffData, pop-up message and advanced attributes).
 using System;
 using System.Globalization;
 using System.Text;
@@ -24,7 +24,7 @@ namespace TrafInsp
         /// (int), 7 sums in brackets (bool), 8 and 9 mail bytes, 10 mail messages (int), 11 agent version,
         /// 12 start of session, 13 start of activity (null when unknown), 15 pop-up message, 16 its time,
         /// 17 and 18 the access period (1899 = not set), 19 advanced attributes (XML), 20 days since the session started (int).
-        /// Numbers are doubles unless marked; times are local. Throws when the client is unknown.
+        /// Numbers are doubles unless marked; times are local. Throws when neither a client nor an account group has the GUID.
         /// </summary>
         public void GetUserState(string userGuid, out object[] userState, out object[] userAttr)
         {
@@ -32,12 +32,17 @@ namespace TrafInsp
             object[] attr = new object[21];
             Use(delegate (SqliteConnection connection)
             {
-                DbRow user = Db.QueryRow(connection,
-                    "SELECT u.*, coalesce(g.DisplayName, '') AS GroupName, coalesce(nullif(u.Currency, ''), t.Currency, '') AS CurrencyOut, " +
+                string tariff = "coalesce(nullif(u.Currency, ''), t.Currency, '') AS CurrencyOut, " +
                     "coalesce(t.Credit, 0) AS TariffCredit, coalesce(t.PriceTime, 0) AS TariffPriceTime, " +
-                    "coalesce(t.TimeDaily, 0) AS TariffTimeDaily, coalesce(t.TrafExclude, 0) AS TariffTrafExclude " +
+                    "coalesce(t.TimeDaily, 0) AS TariffTimeDaily, coalesce(t.TrafExclude, 0) AS TariffTrafExclude ";
+                DbRow user = Db.QueryRow(connection,
+                    "SELECT u.*, coalesce(g.DisplayName, '') AS GroupName, " + tariff +
                     "FROM Users u LEFT JOIN UserGroups g ON g.GUID = u.OwnerGroup LEFT JOIN TariffDesc t ON t.GUID = u.Tariff " +
-                    "WHERE u.GUID = @p0", userGuid ?? "");
+                    "WHERE u.GUID = @p0", userGuid ?? "")
+                    // an account group: the fields it holds, the rest as for a client without them
+                    ?? Db.QueryRow(connection,
+                    "SELECT u.*, u.StartActiveSess AS StartActiveSession, NULL AS CreateDate, NULL AS Date2, " + tariff +
+                    "FROM AccGroups u LEFT JOIN TariffDesc t ON t.GUID = u.Tariff WHERE u.GUID = @p0", userGuid ?? "");
                 if (user == null)
                 {
                     throw new Exception(Db.NotFound);

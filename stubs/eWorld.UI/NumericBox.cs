@@ -1,5 +1,9 @@
 // Stand-in for the eWorld.UI vendor library, written from the portal's callers.
-// A numeric box is a plain text box; its settings come from the markup.
+// A numeric box is a plain text box whose key-press script lets through only what its settings allow;
+// its settings come from the markup.
+using System.Globalization;
+using System.Web;
+using System.Web.UI;
 using System.Web.UI.WebControls;
 
 namespace eWorld.UI
@@ -43,6 +47,18 @@ namespace eWorld.UI
             {
                 ViewState["RealNumber"] = value;
             }
+        }
+
+        /// <summary>
+        /// Digits; the decimal separator when DecimalPlaces > 0; the minus unless PositiveNumber
+        /// </summary>
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            base.AddAttributesToRender(writer);
+            string allowed = "0123456789" + (DecimalPlaces > 0 ? CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator : "") +
+                (PositiveNumber ? "" : "-");
+            writer.AddAttribute("onkeypress", "var c = event.charCode || event.keyCode; return c < 32 || '" +
+                HttpUtility.JavaScriptStringEncode(allowed) + "'.indexOf(String.fromCharCode(c)) != -1;");
         }
     }
 }

@@ -109,7 +109,9 @@ namespace TIPortal.Tests
         public void P51_AddCashRaisesTheClientsBalance()
         {
             string user = AddUser(Unique("p51usr"), "", AddTariff(Unique("p51tar")), 100, 80);
-            var admin = Admin();
+            string login = Unique("adm");
+            site.AddAdmin(login, "pw");
+            var admin = site.Browser().Login(login, "pw");
             admin.Get("Admin/Add_cash.aspx");
             admin.Click("btnSelect", F("ddlAccounts", user));
             Assert.Equal("80.00 RUB", Span(admin.Html, "lblBalance"));
@@ -118,8 +120,8 @@ namespace TIPortal.Tests
             Assert.Contains("Checking was added succesfully: 25.5 RUB.", html);
             Assert.Equal("105.50 RUB", Span(html, "lblBalance"));
             Assert.Equal("125.5|105.5", site.Scalar($"select Cash || '|' || Balance from Users where GUID = '{user}'"));
-            // the note starts with '!': the client sees it
-            Assert.Equal("!thanks", site.Scalar($"select AdminNote from UserLog where LogRef = " +
+            // the note starts with '!': the client sees it; the administrator is named
+            Assert.Equal(login + "|!thanks", site.Scalar($"select AdminName || '|' || AdminNote from UserLog where LogRef = " +
                 $"(select LogRef from UserBillLog where GUID = '{user}' order by RowID desc limit 1)"));
             Assert.Equal("105.50 RUB", Span(OpenCard(admin, user), "TarifBalance"));
         }
@@ -192,6 +194,12 @@ namespace TIPortal.Tests
             admin.Click("btnAdd");
             Assert.Equal($"10.53.0.7|001A2B3C4D5E|{name}|secret|{name}@example.org|-1",
                 site.Scalar($"select UserIPAddr || '|' || UserMAC || '|' || LogonName || '|' || Password || '|' || UserEMail || '|' || StaticARP from Users where GUID = '{user}'"));
+
+            // opened again by his name and saved, the client stays in his group
+            admin.Get("Admin/addclient.aspx");
+            admin.Click("btnAdd", F("tbName", name));
+            admin.Click("btnAdd");
+            Assert.Equal(group, site.Scalar($"select OwnerGroup from Users where GUID = '{user}'"));
 
             Assert.Contains($">{name}</option>", admin.Get("Admin/Users.aspx"));
         }

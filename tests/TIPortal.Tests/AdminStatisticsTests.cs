@@ -315,6 +315,7 @@ namespace TIPortal.Tests
             string erin = AddUser("p34erin", group, "10.3.4.1");
             site.Sql($"update Users set Balance = 42.5, Currency = 'RUB' where GUID = '{erin}';");
             AddUser("p34frank", group);
+            site.Sql($"insert into AccGroups(GUID, DisplayName, Balance, Currency) values('{NewGuid()}', 'p34acc', 12, 'RUB');");
 
             var b = Admin();
             b.Get("Admin/monitor.aspx");
@@ -326,6 +327,10 @@ namespace TIPortal.Tests
             Assert.Contains(rows, r => r.Contains("p34frank"));
             int balance = Array.IndexOf(rows.First(r => r.Contains("User")), "Amount");
             Assert.Equal("42.50 RUB", row[balance]);
+            // the account groups are listed with the clients out of a group, with their balances
+            b.PostBack(F("ddlUserGroup", "{00000000-0000-0000-0000-000000000000}"), "ddlUserGroup");
+            Assert.Equal("12.00 RUB", Row(Grid(b.Html, "_gv"), "p34acc")[balance]);
+            b.PostBack(F("ddlUserGroup", group), "ddlUserGroup");
 
             // the page's timer asks the server for the clients again (callback argument "null")
             site.Sql($"update Users set Balance = 7 where GUID = '{erin}';");
@@ -524,6 +529,7 @@ namespace TIPortal.Tests
             {
                 string html = b.Get(page);
                 Assert.Equal(HttpStatusCode.OK, b.Response.StatusCode);
+                Assert.EndsWith(page, b.Url);
                 Assert.DoesNotContain("btnShow", html);
                 Assert.DoesNotContain("btnRefresh\"", html);
                 Assert.DoesNotContain("ExecButton", html);

@@ -321,6 +321,10 @@ insert into AVLog(Time, UserGUID, Engine, Service, VirType, VirSubType, VirName,
             Report(browser, "btExportAll");
             var row = Sheet(browser, "Time").Single();
             Assert.Equal(new[] { m.UserName, "Kaspersky", "SMTP", "Virus", "Worm", "EICAR-" + m.Tag, "Disinfected", m.Alice }, row.Skip(1));
+
+            // a period without rows
+            html = ShowAntivirus(browser, "AntiVirus.aspx", new Mail { Day = new DateTime(2001, 4, 8), User = m.User });
+            Assert.Contains("There are no data", Content(html));
         }
 
         [Fact]

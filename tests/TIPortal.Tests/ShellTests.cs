@@ -65,9 +65,12 @@ namespace TIPortal.Tests
         }
 
         [Fact]
-        public void P05_ErrorPageShowsErrorText()
+        public void P05_AFailingPageLeadsToTheErrorPage()
         {
-            Assert.Contains("<br/>An error occurred", site.Browser().Get("Err.aspx"));
+            // a print page opened without its report in a new session
+            var browser = site.Browser();
+            Assert.Contains("<br/>An error occurred", browser.Get("Print/AdminTrafficPrint.aspx"));
+            Assert.StartsWith("/Err.aspx", browser.Url);
         }
 
         [Fact]

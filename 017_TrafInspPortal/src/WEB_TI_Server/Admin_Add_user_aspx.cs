@@ -461,6 +461,7 @@ public partial class Admin_Add_user : System.Web.UI.Page
 
         tbLogin.Text = (string)arrData[5];
         tbPswd.Text = (string)arrData[6];
+        ddlUserGroup.SelectedValue = (string)arrData[7] == "" ? TIPortal.GroupUI.cstrOutOfGroupGuid : (string)arrData[7];
 
         tbEmail.Text = (string)arrData[8];
 

@@ -51,7 +51,9 @@ namespace TrafInsp
 
         private TIIdentity(HttpContext context)
         {
-            service = new TrafInspAdminClass();
+            // one connection a request: a page that took it before the session was there keeps it
+            TIIdentity before = (TIIdentity)context.Items[typeof(TIIdentity)];
+            service = before == null ? new TrafInspAdminClass() : before.service;
             withoutSession = context.Session == null;
 
             string remoteUser = context.Request.ServerVariables["REMOTE_USER"];
@@ -70,6 +72,7 @@ namespace TrafInsp
                 {
                     permLevel = (APIPermLevel)Enum.Parse(typeof(APIPermLevel), row.GetAttribute("PermLevel"));
                     adminGroup = row.GetAttribute("AdminGroup");
+                    ((TrafInspAdminClass)service).CallerName = login;
                     return;
                 }
                 FindUser("@LogonName='" + login.Replace("'", "") + "'");

@@ -34,7 +34,7 @@ namespace GalleTia.Portal.BLL.Antivirus
         public override IEnumerable GetData(string sortExpression, int startRowIndex, int maximumRows)
         {
             // Create business object for processing of antivirus data
-            ListData result = null;
+            ListData result = new ListData();
             string caption = Resources.tiportal.MasterMenu_AdminAntiVirus;
             GalleTia.Portal.DAL.DataProviders.Antivirus antivirusDP = new GalleTia.Portal.DAL.DataProviders.Antivirus(_params.StartDate, _params.EndDate);
 
@@ -47,9 +47,9 @@ namespace GalleTia.Portal.BLL.Antivirus
             {
                 itemCounts = output.ItemsCount;
                 result = DataSetToGenericList(output.Dataset);
-                // fill report caption
-                FillReportCaption(antivirusDP, caption, _params.StartDate, _params.EndDate, null);
             }
+            // fill report caption
+            FillReportCaption(antivirusDP, caption, _params.StartDate, _params.EndDate, null);
             return result;
         }
 
