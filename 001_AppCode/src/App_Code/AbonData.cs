@@ -312,7 +312,7 @@ public class AbonData
                                 if (NodeT.Attributes.GetNamedItem("TrafExclude") != null)
                                     AbonObject.AbonTrafExclude = Double.Parse(NodeT.Attributes.GetNamedItem("TrafExclude").Value);
 
-                                if (NodeT.Attributes.GetNamedItem("DefaultCash") != null)
+                                if (NodeT.Attributes.GetNamedItem("Credit") != null)
                                     AbonObject.AbonCredit = Double.Parse(NodeT.Attributes.GetNamedItem("Credit").Value);
 
                                 if (NodeT.Attributes.GetNamedItem("Currency") != null)
@@ -405,7 +405,7 @@ public class AbonData
                                 if (NodeT.Attributes.GetNamedItem("TrafExclude") != null)
                                     AbonObject.AbonTrafExclude = Double.Parse(NodeT.Attributes.GetNamedItem("TrafExclude").Value);
 
-                                if (NodeT.Attributes.GetNamedItem("DefaultCash") != null)
+                                if (NodeT.Attributes.GetNamedItem("Credit") != null)
                                     AbonObject.AbonCredit = Double.Parse(NodeT.Attributes.GetNamedItem("Credit").Value);
 
                                 if (NodeT.Attributes.GetNamedItem("Currency") != null)
