@@ -163,7 +163,7 @@ public class ExcelBuilder
             {
                 string colNum = count.ToString();
                 resultStr.Append(string.Format("<{0}{1}>", "Header", colNum));
-                resultStr.Append(header);
+                resultStr.Append(System.Security.SecurityElement.Escape(header));
                 resultStr.Append(string.Format("</{0}{1}>", "Header", colNum));
                 count++;
             }
@@ -178,7 +178,7 @@ public class ExcelBuilder
         StringBuilder resStr = new StringBuilder();
         resStr.Append("<ServiceInformation>");
         resStr.Append("<ReportTitle>");
-        resStr.Append(title);
+        resStr.Append(System.Security.SecurityElement.Escape(title));
         resStr.Append("</ReportTitle>");
         resStr.Append("<CreationDate>");
         resStr.Append(Resources.tiportal.DateCreationReport);
