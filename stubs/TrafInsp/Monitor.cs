@@ -22,7 +22,8 @@ namespace TrafInsp
         /// (bytes), 33 and 34 current speed (bytes/s; the stand-in measures none), 35 and 36 bandwidth (kbit/s).
         /// userAttr: 0 IP ("0.0.0.0" none), 1 MAC ("000000000000" none), 2 logon name, 3 password, 4 and 5 packets
         /// (int), 7 sums in brackets (bool), 8 and 9 mail bytes, 10 mail messages (int), 11 agent version,
-        /// 12 start of session, 13 start of activity (null when unknown), 15 pop-up message, 16 its time,
+        /// 12 start of session, 13 last logoff (the stand-in keeps none: null), 14 last traffic activity (null when
+        /// unknown), 15 pop-up message, 16 its time,
         /// 17 and 18 the access period (1899 = not set), 19 advanced attributes (XML), 20 days since the session started (int).
         /// Numbers are doubles unless marked; times are local. Throws when neither a client nor an account group has the GUID.
         /// </summary>
@@ -98,7 +99,7 @@ namespace TrafInsp
                 attr[10] = (int)counters.Number("MailMessages");
                 attr[11] = "";
                 attr[12] = start;
-                attr[13] = LocalTime(user["StartActiveSession"]);
+                attr[14] = LocalTime(user["StartActiveSession"]);
                 attr[15] = popup == null ? "" : popup.Text("Text");
                 attr[16] = popup == null ? null : LocalTime(popup["Time"]);
                 attr[17] = LocalTime(user["CreateDate"]) ?? NotSet;

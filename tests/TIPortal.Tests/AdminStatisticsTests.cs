@@ -313,7 +313,7 @@ namespace TIPortal.Tests
         {
             string group = AddGroup("p34 group");
             string erin = AddUser("p34erin", group, "10.3.4.1");
-            site.Sql($"update Users set Balance = 42.5, Currency = 'RUB' where GUID = '{erin}';");
+            site.Sql($"update Users set Balance = 42.5, Currency = 'RUB', StartActiveSession = '2024-03-05 09:30:00' where GUID = '{erin}';");
             AddUser("p34frank", group);
             site.Sql($"insert into AccGroups(GUID, DisplayName, Balance, Currency) values('{NewGuid()}', 'p34acc', 12, 'RUB');");
 
@@ -327,6 +327,8 @@ namespace TIPortal.Tests
             Assert.Contains(rows, r => r.Contains("p34frank"));
             int balance = Array.IndexOf(rows.First(r => r.Contains("User")), "Amount");
             Assert.Equal("42.50 RUB", row[balance]);
+            int active = Array.IndexOf(rows.First(r => r.Contains("User")), "Last time traffic was detected");
+            Assert.StartsWith("03/05/2024", row[active]);
             // the account groups are listed with the clients out of a group, with their balances
             b.PostBack(F("ddlUserGroup", "{00000000-0000-0000-0000-000000000000}"), "ddlUserGroup");
             Assert.Equal("12.00 RUB", Row(Grid(b.Html, "_gv"), "p34acc")[balance]);

@@ -408,9 +408,9 @@ namespace TIMonitor
             {
                 newXmlAttr = xmlDoc.CreateAttribute(licHeader[29].Value);
                 newXmlAttr.Value = "";
-                if (UserAttr[13] != null)
+                if (UserAttr[14] != null)
                 {
-                    DateTime a = (DateTime)UserAttr[13];
+                    DateTime a = (DateTime)UserAttr[14];
                     newXmlAttr.Value = a.ToShortDateString() + " " + a.ToShortTimeString();
                 }
                 xmlNodePerson.Attributes.Append(newXmlAttr);
