@@ -152,7 +152,7 @@ namespace TIPortal
 						
 						strPosh = strLinks.Substring(iPosh + 1, iSecPosh - iPosh - 1);
 						strLinks = strLinks.Substring(iSecPosh + 1);
-						hl.Text = (strName != null ? strName : strPosh);
+						hl.Text = HttpUtility.HtmlEncode(strName != null ? strName : strPosh);
 						hl.ToolTip = strPosh;
                         hl.NavigateUrl = TiUtil.MailTo + strPosh;
 						
