@@ -61,7 +61,7 @@ namespace GalleTia.Portal.Common
             }
         }
 
-        public string ToString()
+        public override string ToString()
         {
             return FirstPart + ", " + SecondPart;
         }
