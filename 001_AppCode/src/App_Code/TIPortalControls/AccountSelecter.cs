@@ -136,7 +136,7 @@ function AccountSelecterClCallBack(result, context)
         var DisplayName = fields[1];
         var option = document.createElement('option');
         option.value = GUID;
-        option.innerHTML = DisplayName;
+        option.text = DisplayName;
         lstAccounts.appendChild(option);
     }
 }
