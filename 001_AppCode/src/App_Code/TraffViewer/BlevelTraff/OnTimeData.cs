@@ -331,7 +331,7 @@ namespace GalleTia.Portal.DAL.DataProviders.Traffic
             if (!string.IsNullOrEmpty(table))
                 prefix = table + ".";
 
-            int timezoneOffset = (DateTime.Now.ToLocalTime() - DateTime.Now.ToUniversalTime()).Hours;
+            int timezoneOffset = (int)TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).TotalMinutes;
 
             string sqlite_hh_dd_rule = "%d%H", sqlite_dd_mm_rule = "%m%d";
             if (_grouping == GroupingType.Day)
@@ -347,12 +347,12 @@ namespace GalleTia.Portal.DAL.DataProviders.Traffic
 
             if (TIBasicDataObject.IsLogDBType(GetDBType()))
             {
-                subquery = "strftime(\"" + sqlite_hh_dd_rule + "\", datetime(" + prefix + "Time, '+" + timezoneOffset.ToString() + " hour'))";
+                subquery = "strftime(\"" + sqlite_hh_dd_rule + "\", datetime(" + prefix + "Time, '" + timezoneOffset.ToString() + " minute'))";
             }
             else
             {
-                subquery = "(DatePart({0}" + dbo_hh_dd_rule + "{0}, DateAdd({0}hh{0}, " + timezoneOffset.ToString() + ", " + prefix + "Time))*100" +
-                    "+DatePart({0}" + dbo_dd_mm_rule + "{0}, DateAdd({0}hh{0}, " + timezoneOffset.ToString() + ", " + prefix + "Time)))";
+                subquery = "(DatePart({0}" + dbo_hh_dd_rule + "{0}, DateAdd({0}mi{0}, " + timezoneOffset.ToString() + ", " + prefix + "Time))*100" +
+                    "+DatePart({0}" + dbo_dd_mm_rule + "{0}, DateAdd({0}mi{0}, " + timezoneOffset.ToString() + ", " + prefix + "Time)))";
 
                 subquery = string.Format(subquery, converter.GetDatePartSymb());
             }
