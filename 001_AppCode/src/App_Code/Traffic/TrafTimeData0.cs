@@ -17,7 +17,7 @@ namespace TIDataObjects
     {
         public int _iGrTime;
 
-        private int _iDiffTime = (DateTime.Now.ToLocalTime() - DateTime.Now.ToUniversalTime()).Hours;
+        private int _iDiffTime = (int)TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).TotalMinutes;
 
         protected string GetClientsQuery(string strUList, int IsForGroup, DataConverter _dc)
         {
@@ -213,7 +213,7 @@ namespace TIDataObjects
                 {
                     strIntvD = strIntvM;
                 }
-                strIntv = "strftime(\"" + strIntvD + "\", datetime(Time, '+" + _iDiffTime.ToString() + " hour'))";
+                strIntv = "strftime(\"" + strIntvD + "\", datetime(Time, '" + _iDiffTime.ToString() + " minute'))";
             }
             else
             {
@@ -223,7 +223,7 @@ namespace TIDataObjects
                     strIntvD = "mm";
                     strIntvM = "dd";
                 }
-                strIntv = string.Format("(DatePart({0}" + strIntvD + "{0}, DateAdd({0}hh{0}, " + _iDiffTime.ToString() + ", Time))*100+DatePart({0}" + strIntvM + "{0}, DateAdd({0}hh{0}, " + _iDiffTime.ToString() + ", Time)))", _dc.GetDatePartSymb());
+                strIntv = string.Format("(DatePart({0}" + strIntvD + "{0}, DateAdd({0}mi{0}, " + _iDiffTime.ToString() + ", Time))*100+DatePart({0}" + strIntvM + "{0}, DateAdd({0}mi{0}, " + _iDiffTime.ToString() + ", Time)))", _dc.GetDatePartSymb());
             }
             return strIntv;
         }
@@ -243,7 +243,7 @@ namespace TIDataObjects
                 DataRow[] dr = dt.Select("GUID in(" + strGuid + ")");
                 if (dr != null && dr.GetLength(0) > 0)
                 {
-                    string[] strInitCls = { strClmArr[2], strClmArr[3], strClmArr[4], strClmArr[5], strClmArr[6], strClmArr[7] };
+                    string[] strInitCls = { strClmArr[2], strClmArr[3], strClmArr[4], strClmArr[5], strClmArr[6], strClmArr[7], strClmArr[8] };
                     double[] dInitVals = { 0, 0, 0, 0, 0, 0, 0 };
                     ArrayList intsDistinct = new ArrayList();
                     foreach (DataRow row in dr)
@@ -293,6 +293,6 @@ namespace TIDataObjects
                 }
             }
         }
-        static string[] strClmArr = { "GUID", "Interval", "RxBytes", "TxBytes", "CacheBytes", "RxMailBytes", "BillTraffic", "MoneyTraffic" };
+        static string[] strClmArr = { "GUID", "Interval", "RxBytes", "TxBytes", "CacheBytes", "RxMailBytes", "TxMailBytes", "BillTraffic", "MoneyTraffic" };
     }
 }
