@@ -14,6 +14,7 @@ public class XsltList
     private static Hashtable _xsltList;
     private static NetStattisticsParams _params;
     private static TimeTrafficStattisticsParams _ttparams;
+    private static readonly object _listLock = new object();
 
     public XsltList()
     {
@@ -76,13 +77,16 @@ public class XsltList
 
     public static string GetXsltName(FormName formName)
     {
-        CreateList();
-        foreach (DictionaryEntry pair in _xsltList)
+        lock (_listLock)
         {
-            if (pair.Key.ToString() == formName.ToString())
-                return pair.Value.ToString();
+            CreateList();
+            foreach (DictionaryEntry pair in _xsltList)
+            {
+                if (pair.Key.ToString() == formName.ToString())
+                    return pair.Value.ToString();
+            }
+            return null;
         }
-        return null;
     }
 
 }
