@@ -101,13 +101,17 @@ namespace TIDataObjects
             }
             else
             {
-                strToSelFromGr = "Select GUID from UsersAndGroups where " + this.GetGuidCond(strUList, "OwnerGroup") + " and IsGroup=0" + "/* and IsAccGroup=0*/)";
+                strToSelFromGr = strUList + ")";
             }
 
-            strQuery = "\r\n              Select \r\n                 UsersAndGroups.GUID, UsersAndGroups.DisplayName, Sum(RxBytes) as RxBytes, Sum(TxBytes) as TxBytes, Sum(CacheBytes) as CacheBytes, \r\n                 Sum(RxMailBytes) as RxMailBytes, Sum(TxMailBytes) as TxMailBytes \r\n              from UsersAndGroups left join UserTrafficLog on UsersAndGroups.GUID=UserTrafficLog.GUID\r\n              where " + _dc.WhereServerID("UsersAndGroups") + " and UserTrafficLog.Time>='" + _dc.ToSQLStr(DateTime.Parse(_strDate1)) + "'" + " and UserTrafficLog.Time<'" + _dc.ToSQLStr(DateTime.Parse(_strDate2)) + "'" + " \r\n              " + (IsNoGuidFilter ? "" : " and UsersAndGroups.GUID in (");
+            strQuery += "\r\n              Select \r\n                 UsersAndGroups.GUID, UserTrafficLog.Time, Sum(RxBytes) as RxBytes, Sum(TxBytes) as TxBytes, Sum(CacheBytes) as CacheBytes, \r\n                 Sum(RxMailBytes) as RxMailBytes, Sum(TxMailBytes) as TxMailBytes \r\n              from UsersAndGroups left join UserTrafficLog on UsersAndGroups.GUID=UserTrafficLog.GUID\r\n              where " + _dc.WhereServerID("UsersAndGroups") + " and UserTrafficLog.Time>='" + _dc.ToSQLStr(DateTime.Parse(_strDate1)) + "'" + " and UserTrafficLog.Time<'" + _dc.ToSQLStr(DateTime.Parse(_strDate2)) + "'" + " \r\n              " + (IsNoGuidFilter ? "" : " and UsersAndGroups.GUID in (");
             strQuery += strToSelFromGr;
 
-            strQuery += "\r\n              group by UsersAndGroups.GUID, UsersAndGroups.DisplayName";
+            strQuery += "\r\n              group by UsersAndGroups.GUID, UsersAndGroups.DisplayName, UserTrafficLog.Time";
+            if ((IsForGroup == 1) && !this.IsNoGuidFilter)
+            {
+                strQuery += "\r\n          ) as L1 \r\n          group by Time";
+            }
             return strQuery;
         }
 
