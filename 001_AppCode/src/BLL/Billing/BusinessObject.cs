@@ -273,7 +273,8 @@ namespace GalleTia.Portal.BLL.Billing
         protected void AssignAllEvents(Data record)
         {
             int maski = 0;     //битовая маска
-            int firstMask = GetEventType(int.Parse(record.ChangeFlag));
+            int flags = int.Parse(record.ChangeFlag);
+            int firstMask = GetEventType(flags);
 
             //первое событие добавляется в любом случае
             ColorizedLabel res = GetLabelledEvent(record);
@@ -285,10 +286,13 @@ namespace GalleTia.Portal.BLL.Billing
             for (int i = 0; i <= 10; i++)
             {
                 maski = (int)(Math.Pow(2.0, i));
-                if (maski != firstMask && (firstMask & maski) == maski)
+                if (maski != firstMask && (flags & maski) == maski)
                 {
                     //дописываем результирующее событие
+                    string savedFlag = record.ChangeFlag;
+                    record.ChangeFlag = maski.ToString();
                     res = GetLabelledEvent(record);
+                    record.ChangeFlag = savedFlag;
                     if (res != null)
                     {
                         record.ListEvents.Add(res);
