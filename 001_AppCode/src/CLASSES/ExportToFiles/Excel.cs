@@ -8,6 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Xml.Xsl;
 using System.Xml;
 using System.IO;
+using System.Security;
 using GalleTia.Portal.Export.MSOffice.Xslt;
 using GalleTia.Portal.Common;
 
@@ -39,7 +40,7 @@ namespace GalleTia.Portal.Export
 			response.Clear();
 			response.ContentType = "application/octet-stream";
 			response.AddHeader("Content-Disposition", "attachment; filename="+strFileName);
-            xmlData = xmlData.Insert(6, "<Caption><FirstPart>" + caption.FirstPart + "</FirstPart><SecondPart>" + caption.SecondPart + "</SecondPart></Caption>");
+            xmlData = xmlData.Insert(6, "<Caption><FirstPart>" + SecurityElement.Escape(caption.FirstPart) + "</FirstPart><SecondPart>" + SecurityElement.Escape(caption.SecondPart) + "</SecondPart></Caption>");
             xs.Load(new StringReader(Rules.Get()));
             xd.Load(new StringReader(xmlData));
             xt.Load(xs);
