@@ -10,6 +10,7 @@ using System.Xml;
 using TrafInsp;
 using System.Web.Hosting;
 using System.Xml.Schema;
+using System.Runtime.CompilerServices;
 
 namespace TIPortal
 {
@@ -352,6 +353,7 @@ namespace TIPortal
             }
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static XmlDocument GetMenus()
         {
             // call TI Service
