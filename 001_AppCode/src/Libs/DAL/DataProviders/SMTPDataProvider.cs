@@ -208,6 +208,10 @@ namespace GalleTia.Portal.DAL.DataProviders
             orderBy += " FltSize " + direction;
           }
           #endregion
+          if (orderBy == " order by ")
+          {
+            orderBy += " MessTable1.Time " + direction;
+          }
         }
         else  // Все или отправленные сообщения
         {
