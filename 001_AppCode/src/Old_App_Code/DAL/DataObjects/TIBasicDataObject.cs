@@ -254,7 +254,7 @@ namespace TIDataObjects
             {
                 for (int i = 0; i < list.Count; i++)
                 {
-                    if (i < skip || i >= skip + limit)
+                    if (i < skip || (limit > 0 && i >= skip + limit))
                     {
                         doc.DocumentElement.RemoveChild(list[i]);
                     }
