@@ -45,6 +45,8 @@ public class AdminProxyStatisticsDataFormatter
             {
                 if (xsubnode.Name.ToLower() == "row")
                 {
+                    port = string.Empty;
+                    relUri = string.Empty;
                     foreach (XmlAttribute attr in xsubnode.Attributes)
                     {
                         if (attr.Name.ToLower() == "time" && !string.IsNullOrEmpty(attr.Value))
