@@ -411,7 +411,7 @@ namespace TIPortal
             string linkHost = PageUI.GetLinkString(host, sPeerPort);
 
             HyperLink hl = new HyperLink();
-            hl.Text = hostName;
+            hl.Text = HttpUtility.HtmlEncode(hostName);
             hl.NavigateUrl = linkHost;
             hl.Target = "_blank";
             e.Row.Cells[2].Controls.Add(hl);
