@@ -411,7 +411,7 @@ namespace TIDataObjects
 
             return _strQuery;
         }
-        private int _iDiffTime = (DateTime.Now.ToLocalTime() - DateTime.Now.ToUniversalTime()).Hours;
+        private int _iDiffTime = (int)TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).TotalMinutes;
 
         /// <summary>
         /// Выбрать данные из источника
@@ -483,7 +483,7 @@ namespace TIDataObjects
                 strDatePart = strDateSelPart;
             }
 
-            strQuery = "strftime(\"" + strDatePart + "\", datetime(" + strTab + "Time, '+"+_iDiffTime.ToString()+" hour'))";
+            strQuery = "strftime(\"" + strDatePart + "\", datetime(" + strTab + "Time, '"+_iDiffTime.ToString()+" minutes'))";
         }
         else // mssql
         {
@@ -494,15 +494,15 @@ namespace TIDataObjects
                 strDatePart = "mm";
                 strDateSelPart = "dd";
             }
-            strQuery = string.Format("(DatePart({0}" + strDatePart + @"{0}, DateAdd({0}hh{0}, "+_iDiffTime.ToString()+@", " + strTab + @"Time))*100+DatePart({0}" + 
-                            strDateSelPart + @"{0}, DateAdd({0}hh{0}, "+_iDiffTime.ToString()+@", " + strTab + @"Time)))", _dc.GetDatePartSymb());
+            strQuery = string.Format("(DatePart({0}" + strDatePart + @"{0}, DateAdd({0}mi{0}, "+_iDiffTime.ToString()+@", " + strTab + @"Time))*100+DatePart({0}" + 
+                            strDateSelPart + @"{0}, DateAdd({0}mi{0}, "+_iDiffTime.ToString()+@", " + strTab + @"Time)))", _dc.GetDatePartSymb());
         }
 
         return strQuery;
     }
     #endregion
 
-    private static string[] strClmArr = new string[] { "_GUID_GUID", "Interval", "RxBytes", "TxBytes", "CacheBytes", "RxMailBytes", "BillTraffic", "MoneyTraffic"};
+    private static string[] strClmArr = new string[] { "_GUID_GUID", "Interval", "RxBytes", "TxBytes", "CacheBytes", "RxMailBytes", "BillTraffic", "MoneyTraffic", "TxMailBytes", "MoneyTime"};
 
     /// <summary>
     /// Просуммировать данные для группы - группы пользователей, группы счетчиков
@@ -526,8 +526,8 @@ namespace TIDataObjects
             {
                 if(drSel.GetLength(0) > 0)
                 {
-                    string[] strValClm = new string[] {strClmArr[2], strClmArr[3], strClmArr[4], strClmArr[5], strClmArr[6], strClmArr[7]};
-                    double[] dArrSum = new double[] {0,0,0,0,0,0,0};
+                    string[] strValClm = new string[] {strClmArr[2], strClmArr[3], strClmArr[4], strClmArr[5], strClmArr[6], strClmArr[7], strClmArr[8], strClmArr[9]};
+                    double[] dArrSum = new double[strValClm.Length];
                     ArrayList arrVal = new ArrayList();
                     foreach(DataRow dr in drSel)
                     {
