@@ -1,5 +1,6 @@
 using System.Web.UI.WebControls;
 using System.Collections;
+using System.Runtime.CompilerServices;
 using GalleTia.Portal.Common.Parameters;
 
 public class PrintFormsList
@@ -27,6 +28,7 @@ public class PrintFormsList
         _printFormList.Add(FormName.SMTP, "~/Print/SMTP.aspx");
         _printFormList.Add(FormName.ContentRating, "~/Print/ContentRating.aspx");
     }
+    [MethodImpl(MethodImplOptions.Synchronized)]
     public static string GetPrintFormName(FormName formName)
     {
         CreateList();
