@@ -57,7 +57,7 @@ namespace TIPortalControls
 			if (!Page.IsPostBack && !Page.IsCallback) 
 			{
 				DataBind();
-				if (!String.IsNullOrEmpty(selectedGUID))
+				if (!String.IsNullOrEmpty(selectedGUID) && ddlClients.Items.FindByValue(selectedGUID) != null)
 				{
 					ddlGroups.SelectedValue = "All";
 					ddlClients.SelectedValue = selectedGUID;
@@ -217,7 +217,7 @@ namespace TIPortalControls
 					{
 						res.Append(row["GUID"]);
 						res.Append("|");
-						res.Append(row["DisplayName"]);
+						res.Append(HttpUtility.HtmlEncode(Convert.ToString(row["DisplayName"])));
 						res.Append("||");
 					}
 				}
