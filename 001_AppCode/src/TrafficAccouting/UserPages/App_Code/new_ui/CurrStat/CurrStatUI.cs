@@ -206,7 +206,7 @@ namespace TIPortal
             }
 
             HyperLink hlHost = new HyperLink();
-            hlHost.Text = host;
+            hlHost.Text = HttpUtility.HtmlEncode(host);
             hlHost.NavigateUrl = url;
             hlHost.Target = "_blank";            
             e.Row.Cells[2].Controls.Add(hlHost);
