@@ -99,6 +99,10 @@ public class AdminNetStatisticsDataFormatter
             {
                 if (xmlNode.Name == "Row")
                 {
+                    Port = 0;
+                    peerport = 0;
+                    RxPackets = 0;
+                    TxPackets = 0;
                     foreach (System.Xml.XmlAttribute attr in xmlNode.Attributes)
                     {
                         if (attr.Name == "PeerIP")
