@@ -47,6 +47,8 @@ public class UserProxyStatisticsDataFormatter
             {
                 if (xmlNode.Name == "Row")
                 {
+                    prt = string.Empty;
+                    relUri = string.Empty;
                     foreach (System.Xml.XmlAttribute attr in xmlNode.Attributes)
                     {
                         if (attr.Name == "HostIP")
