@@ -195,10 +195,11 @@ namespace TIPortal
             imgUser.ImageUrl = "~/Images/user.gif";
             e.Row.Cells[1].Controls.Add(imgUser);
 
+            string[] headerLabels = (string[])AdminHeaderLabels.Clone();
             if (IsUserRep)
-                AdminHeaderLabels[7] = Resources.tiportal.Rep_Comment;
+                headerLabels[7] = Resources.tiportal.Rep_Comment;
 
-            PageUI.SetGWHeader(2, e, AdminHeaderLabels);
+            PageUI.SetGWHeader(2, e, headerLabels);
         }
 
         protected Label GetLabelledEvent(ColorizedLabel colorLabel)
