@@ -405,7 +405,7 @@ namespace GalleTia.Portal.DAL.DataProviders.Traffic
             int timeZoneDif;
             DateTime t = DateTime.Now;
             TimeSpan span = t.Subtract(t.ToUniversalTime());
-            timeZoneDif = span.Hours;
+            timeZoneDif = (int)Math.Round(span.TotalMinutes);
 
             if (TIBasicDataObject.IsLogDBType(GetDBType()))
             {
@@ -415,7 +415,7 @@ namespace GalleTia.Portal.DAL.DataProviders.Traffic
                 {
                     expr = expr2;
                 }
-                res = "strftime(\"" + expr + "\", datetime(" + tableName + "Time, '+" + timeZoneDif + " hour'))";
+                res = "strftime(\"" + expr + "\", datetime(" + tableName + "Time, '" + (timeZoneDif >= 0 ? "+" : "") + timeZoneDif + " minutes'))";
             }
             else
             {
@@ -427,7 +427,7 @@ namespace GalleTia.Portal.DAL.DataProviders.Traffic
                     par2 = "dd";
                 }
 
-                res = String.Format(@"(DatePart({0}" + par1 + @"{0}, DateAdd({0}hh{0}, " + timeZoneDif + ", " + tableName + @"Time))*100+DatePart({0}" + par2 + @"{0}, DateAdd({0}hh{0}, " + timeZoneDif + ", " + tableName + @"Time)))", converter.GetDatePartSymb()); 
+                res = String.Format(@"(DatePart({0}" + par1 + @"{0}, DateAdd({0}mi{0}, " + timeZoneDif + ", " + tableName + @"Time))*100+DatePart({0}" + par2 + @"{0}, DateAdd({0}mi{0}, " + timeZoneDif + ", " + tableName + @"Time)))", converter.GetDatePartSymb()); 
             }
 
             return res;
