@@ -167,7 +167,7 @@ string.Format("{0}user{1}", _dc.GetOpeningBracket(), _dc.GetClosingBracket()) +
             return strQuery;
         }
 
-        int _iDiffTime = (DateTime.Now.ToLocalTime() - DateTime.Now.ToUniversalTime()).Hours;
+        int _iDiffTime = (int)TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now).TotalMinutes;
         protected string GetInterval()
         {
             return GetInterval(null);
@@ -187,7 +187,7 @@ string.Format("{0}user{1}", _dc.GetOpeningBracket(), _dc.GetClosingBracket()) +
                 {
                     strIntFmtDay = strIntFmtGr;
                 }
-                strIntFmt = "strftime(\"" + strIntFmtDay + "\", datetime(" + strPref + "Time, '+" + _iDiffTime.ToString() + " hour'))";
+                strIntFmt = "strftime(\"" + strIntFmtDay + "\", datetime(" + strPref + "Time, '" + _iDiffTime.ToString() + " minute'))";
             }
             else	//Все остальные - в том числе и EDBType.SQLServer
             {
@@ -198,7 +198,7 @@ string.Format("{0}user{1}", _dc.GetOpeningBracket(), _dc.GetClosingBracket()) +
                     strIntFmtDay = "mm";
                     strIntFmtHour = "dd";
                 }
-                strIntFmt = string.Format("(DatePart({0}" + strIntFmtDay + "{0}, DateAdd({0}hh{0}, " + _iDiffTime.ToString() + ", " + strPref + "Time))*100+DatePart({0}" + strIntFmtHour + "{0}, DateAdd({0}hh{0}, " + _iDiffTime.ToString() + ", " + strPref + "Time)))", _dc.GetDatePartSymb());
+                strIntFmt = string.Format("(DatePart({0}" + strIntFmtDay + "{0}, DateAdd({0}mi{0}, " + _iDiffTime.ToString() + ", " + strPref + "Time))*100+DatePart({0}" + strIntFmtHour + "{0}, DateAdd({0}mi{0}, " + _iDiffTime.ToString() + ", " + strPref + "Time)))", _dc.GetDatePartSymb());
             }
             #endregion
             return strIntFmt;
