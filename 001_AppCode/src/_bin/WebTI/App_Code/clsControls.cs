@@ -33,7 +33,7 @@ namespace SerializableControls
             {
                 string str2 = strArray[i];
                 string @string = info.GetString("Item-Value-" + str2);
-                if (!string.IsNullOrEmpty(str3 = info.GetString("Attr-TypeList-" + str2)))
+                if (HasEntry(info, "Attr-TypeList-" + str2) && !string.IsNullOrEmpty(str3 = info.GetString("Attr-TypeList-" + str2)))
                 {
                     ListItem item = new ListItem(str2, @string);
                     item.Attributes.Add("TypeList", str3);
@@ -45,6 +45,18 @@ namespace SerializableControls
                 }
             }
             base.SelectedIndex = info.GetInt32("SelItem");
+        }
+
+        private static bool HasEntry(SerializationInfo info, string name)
+        {
+            foreach (SerializationEntry entry in info)
+            {
+                if (entry.Name == name)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         public void GetObjectData(SerializationInfo info, StreamingContext context)
