@@ -854,6 +854,7 @@ public class AbonentsData
                 ITrafInspAdmin Serv = TIIdentity.Current.TIService();
 
                 r.AbonDisplayName = Serv.ItemNameByGUID(APIListType.lstUser, AbonID);
+                r.AbonAFName = GetAdvAttrVal((string)Serv.get_AdvAttrData(APIListType.lstUser, AbonID, aFNameGUID), aFNameGUID);
             }
             else
             {
@@ -1084,7 +1085,7 @@ public class AbonentsData
     {
         if (UserGUID != null && UserGUID != "")
         {
-            string[] AttrVals = new string[7];
+            string[] AttrVals = new string[8];
             AttrVals[0] = FullName;
             AttrVals[1] = Phone;
             AttrVals[2] = INNKPP;
@@ -1092,8 +1093,9 @@ public class AbonentsData
             AttrVals[4] = PAddr;
             AttrVals[5] = Passport;
             AttrVals[6] = Bank;
+            AttrVals[7] = Contract;
             
-            string[] AttrGUIDs = new string[7];
+            string[] AttrGUIDs = new string[8];
             AttrGUIDs[0] = aFNameGUID;
             AttrGUIDs[1] = aPhoneGUID;
             AttrGUIDs[2] = aINNKPPGUID;
@@ -1101,6 +1103,7 @@ public class AbonentsData
             AttrGUIDs[4] = aPAddrGUID;
             AttrGUIDs[5] = aPassportGUID;
             AttrGUIDs[6] = aBankGUID;
+            AttrGUIDs[7] = aContractGUID;
 
             SetAbonAttrsVal(UserGUID, AttrGUIDs, AttrVals);
             return 1;
