@@ -77,6 +77,7 @@ public class TarGroupsData
             {
                 ITrafInspAdmin svc = TIIdentity.Current.TIService();
                 _accRes.TarGrDisplayName = svc.ItemNameByGUID(TrafInsp.APIListType.APIListTypeUserGroupList, GroupID);
+                _accRes.TarGrATarLabel = GetAdvAttrVal(svc.GetAdvAttr(GroupID, true, true), aTarLabelGUID);
             }
             else
             {
@@ -102,6 +103,7 @@ public class TarGroupsData
             if (TarGroupExists(GroupID, Serv))
             {
                 _accRes.TarGrDisplayName = Serv.ItemNameByGUID(TrafInsp.APIListType.APIListTypeUserGroupList, GroupID);
+                _accRes.TarGrATarLabel = GetAdvAttrVal(Serv.GetAdvAttr(GroupID, true, true), aTarLabelGUID);
             }
             else
             {
@@ -183,7 +185,7 @@ public class TarGroupsData
         System.Xml.XmlDocument xmlAttrDoc = new XmlDocument();
         xmlAttrDoc.LoadXml(xmlAttr);
 
-        XmlNodeList xmlGroups = xmlAttrDoc.DocumentElement.SelectNodes("GroupItem");
+        XmlNodeList xmlGroups = xmlAttrDoc.DocumentElement.SelectNodes("UserGroupItem");
 
         if (xmlGroups.Count > 0)
         {
