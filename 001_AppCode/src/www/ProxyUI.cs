@@ -215,7 +215,7 @@ namespace TIPortal
             }
             string text = trafInspAdmin.IDNToUnicode(domain) + shortUri;
             text = PageUI.GetLinkString(text, port);
-            hyperlink.Text = text;
+            hyperlink.Text = HttpUtility.HtmlEncode(text);
             hyperlink.ToolTip = text;
             hyperlink.NavigateUrl= link;
             hyperlink.Target = "_blank";
