@@ -64,6 +64,7 @@ namespace GalleTia.Portal.UI.Admin
                             dataPanel.Visible = false;
                             errorPanel.Visible = true;
                             lblErrorMessage.Text = message.Text;
+                            break;
                             
                         }
                         else
