@@ -101,6 +101,7 @@ namespace TIPortal.Tests
             Assert.Contains("cashier", text);
             Assert.Contains("75.50 EUR", text);                     // balance
             Assert.Contains("24.50 EUR", text);                     // traffic and time charged
+            Assert.Contains("2.00 Hour", text);                     // 7200 s billed by the hour
             Assert.Contains("Tariff u" + guid.Substring(1, 8), text);
             Assert.Equal("", site.Scalar($"select coalesce(Text, '') from PopupMessages where UserGUID='{guid}'"));
             Assert.DoesNotContain("Please pay the bill", Text(b.Get("User/Default.aspx")));

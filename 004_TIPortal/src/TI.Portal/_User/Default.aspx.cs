@@ -66,7 +66,7 @@ public partial class User_Default : System.Web.UI.Page
                 {
                     PriceTimeTitle.Text = Resources.tiportal.UserDefault_PriceTimeTitle+"<br/>(" + Resources.tiportal.UserDefault_PriceTimeInfo0 + ")";
                     PriceTimeTab1.Text = Resources.tiportal.UserDefault_PriceTimeTab1 + ", " + Resources.tiportal.UserDefault_PriceTimeTab1_0;
-                    PriceTimeTab2v.Text = TimeSpan.ToString("#0.00") + " " + Resources.tiportal.Tarif_Hours;
+                    PriceTimeTab2v.Text = (TimeSpan * 24d).ToString("#0.00") + " " + Resources.tiportal.Tarif_Hours;
                 }
                 else
                 {
