@@ -71,7 +71,7 @@ public partial class User_Tariff : System.Web.UI.Page
 						}
 						else
 						{
-							lblNoInfo.Text = string.Format(Resources.tiportal.NoInfo_NoAccGroupTariffData, accgroupID);
+							lblNoInfo.Text = string.Format(Resources.tiportal.NoInfo_NoAccGroupTariffData, HttpUtility.HtmlEncode(accgroupID));
 							divNoInfo.Visible = true;
 							divAllData.Visible = false;
 						}
