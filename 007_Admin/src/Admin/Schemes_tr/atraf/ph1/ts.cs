@@ -164,7 +164,8 @@ public partial class Admin_atraf_time : TrafUI
             }
             else
             {
-                if ((dtEnd.Month != dtBegin.Month) && (dtEnd.Day > 1))
+                if (((dtEnd.Month != dtBegin.Month) || (dtEnd.Year != dtBegin.Year))
+                     && ((dtEnd.Day > 1) || (dtEnd.AddDays(-1).Month != dtBegin.Month) || (dtEnd.AddDays(-1).Year != dtBegin.Year)))
                     strError = Resources.tiportal.Form_SelectDate2; 
             }
 
