@@ -304,7 +304,7 @@ public partial class Activity : BasePages.BasePage
 				
 		if (dtData != null && dtData.Rows.Count > 0)
 		{
-			string curGUID = (iMaxCount == 1 ? ddlUser.SelectedValue :
+			string curGUID = (IsOneUser ? ddlUser.SelectedValue :
 				ddlUser.Items[igCntGraph++ + 1].Value);
 				
 			DataRow[] rowSel = null; 
