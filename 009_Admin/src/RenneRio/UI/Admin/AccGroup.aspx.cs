@@ -56,7 +56,7 @@ public partial class Admin_AccGroup : System.Web.UI.Page
                 // выводим информацию о минутном тарифе если он доступен
                 if (tariff.TarPriceTime > 0)
                 {
-                    double hh = item.AcgBillTime / (24 * 3600);
+                    double hh = tariff.TarTimeDaily ? item.AcgBillTime / (24 * 3600) : item.AcgBillTime / 3600.0;
                     if (!tariff.TarTimeDaily)
                     {
                         PriceTimeTitle.Text = Resources.tiportal.UserDefault_PriceTimeTitle + "<br/>(" + Resources.tiportal.UserDefault_PriceTimeInfo0 + ")";
