@@ -51,6 +51,7 @@ public partial class Print_UserNetStatisticsPrint : System.Web.UI.Page
         _params = (NetStattisticsParams)TIAspNet.Session.Current["sessionNetStatParams"];
         ddlUnit = _params.ddlUnit;
         IsUserRep = _params.IsUserRep;
+        IsPeriod = _params.IsPeriod;
         ddListTypeRep = _params.ddListTypeRep;
         ulfactor = _params.ulfactor;
 		ddListSort = _params.ddListSort;
