@@ -151,7 +151,7 @@ public partial class Print_AdminNetStatisticsPrint : System.Web.UI.Page
         strLocPort = DataBinder.Eval(e.Row.DataItem, "LocPort") + "";
         strPeerPort = DataBinder.Eval(e.Row.DataItem, "PeerPort") + "";
 
-        e.Row.Cells[2].Text = strhost;
+        e.Row.Cells[2].Text = HttpUtility.HtmlEncode(strhost);
 
         int DataLinkProtoId = int.Parse(e.Row.Cells[3].Text);
         int appProtoId = int.Parse(DataBinder.Eval(e.Row.DataItem, "AppProto") + "");
