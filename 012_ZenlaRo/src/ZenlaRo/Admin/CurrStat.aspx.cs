@@ -246,7 +246,7 @@ public partial class Admin_CurrStat : BasePage
                     strHostHref += ":" + strHostPort;
             }
             HyperLink HostLink = new HyperLink();
-            HostLink.Text = strHost;
+            HostLink.Text = HttpUtility.HtmlEncode(strHost);
             HostLink.NavigateUrl = strHostHref;
             HostLink.Target = "_blank";
             e.Row.Cells[2].Controls.Add(HostLink);
