@@ -193,7 +193,7 @@ namespace GalleTia.Portal.UI.Admin
                         {
 							if (String.IsNullOrEmpty(_sortDirection))
 							{
-								_sortDirection = sortDir.ToString();
+								_sortDirection = SortDirection.Descending.ToString();
 								_sortExpression = "Time";
 							}
                             break;
@@ -202,7 +202,7 @@ namespace GalleTia.Portal.UI.Admin
                         {
 							if (String.IsNullOrEmpty(_sortDirection))
 							{
-								_sortDirection = sortDir.ToString();
+								_sortDirection = SortDirection.Ascending.ToString();
 								_sortExpression = "Time";
 							}
                             break;
@@ -279,7 +279,7 @@ namespace GalleTia.Portal.UI.Admin
         private string SubstringByPattern(string originalString, string pattern, int startSearchIndex)
         {
             int firstChar = originalString.IndexOf(pattern);
-            int lastChar = originalString.IndexOf(pattern, startSearchIndex);
+            int lastChar = originalString.IndexOf(pattern, Math.Max(startSearchIndex, firstChar + pattern.Length));
             int length = lastChar - firstChar - pattern.Length;
             return originalString.Substring(firstChar + pattern.Length, length);
         }
@@ -288,6 +288,8 @@ namespace GalleTia.Portal.UI.Admin
         {
             int firstChar = originalString.IndexOf(firstPattern);
             int lastChar = originalString.IndexOf(secondPattern, startSearchIndex);
+            if (firstChar < 0 || lastChar < 0)
+                return string.Empty;
             int length = lastChar - firstChar - firstPattern.Length;
             return originalString.Substring(firstChar + firstPattern.Length, length);
         }
@@ -348,7 +350,7 @@ namespace GalleTia.Portal.UI.Admin
                 tempSb.Append("&EndDate=");
                 tempSb.Append(_filterParams.DateEnd);
                 tempSb.Append("&MessId=");
-                tempSb.Append((string)DataBinder.Eval(e.Row.DataItem, "MessID"));
+                tempSb.Append(HttpUtility.UrlEncode((string)DataBinder.Eval(e.Row.DataItem, "MessID")));
                 tempSb.Append("'><img src='../Images/info.gif' style='border:none' alt='Просмотр трассировки по этому письму'/></a></td></tr></table>");
 
                 e.Row.Cells[6].Text = tempSb.ToString();
@@ -570,7 +572,8 @@ namespace GalleTia.Portal.UI.Admin
 
         protected void ServerValidateSizeTextBoxesRange(object sender, ServerValidateEventArgs args)
         {
-            if (int.Parse(txtByteSizeFrom.Text) < int.Parse(txtByteSizeTo.Text))
+            int sizeFrom, sizeTo;
+            if (int.TryParse(txtByteSizeFrom.Text, out sizeFrom) && int.TryParse(txtByteSizeTo.Text, out sizeTo) && sizeFrom < sizeTo)
             {
                 args.IsValid = true;
             }
