@@ -214,10 +214,22 @@ insert into AVLog(Time, UserGUID, Engine, Service, VirType, VirSubType, VirName,
             var trace = Links(html, "SMTPTrace.aspx");
             Assert.Equal(3, trace.Count);
             Assert.Contains(trace, l => Uri.UnescapeDataString(l).EndsWith("&MessId=" + m.Blocked));
-            Assert.EndsWith("&MessId=" + m.Blocked, Links(html, "SMTPFilter.aspx").Single());
+            Assert.EndsWith("&MessId=" + m.Blocked, Uri.UnescapeDataString(Links(html, "SMTPFilter.aspx").Single()));
             Assert.EndsWith("&MessID=" + m.Virus, Links(html, "antivirus.aspx").Single());
             Assert.Contains("smtp_mail_block.gif", html);
             Assert.Contains("mail_virus.gif", html);
+        }
+
+        [Fact]
+        public void P40_SenderWithQuotesInsideItsNameIsListed()
+        {
+            var m = AddMail(new DateTime(2018, 4, 15));
+            string id = Guid4();
+            site.Sql($@"insert into SMTPTraceLog(Time, MessId, ClientIP, SMTPRecv, SMTPSend, Rx, Tx, [rule], Action, Weigh, Tag)
+                            values('{Time(m.Day, 13)}', '{id}', 167772161, 'DATA', '250 queued', 300, 20, '', 3, 0, 0);
+                        insert into SMTPSendLog(Time, MessId, MailFrom, RcptTo, Subject, Size)
+                            values('{Time(m.Day, 13)}', '{id}', 'Ivan ""Vanya"" Petrov <ivan{m.Tag}@ex.com>', '{m.Bob}', 'Hello {m.Tag}', 300);");
+            Assert.Contains("Hello " + m.Tag, Grid(Show(Admin(), m), "gridView"));
         }
 
         [Fact]

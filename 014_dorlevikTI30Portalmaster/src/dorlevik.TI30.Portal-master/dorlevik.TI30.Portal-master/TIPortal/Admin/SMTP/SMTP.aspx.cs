@@ -125,6 +125,7 @@ namespace GalleTia.Portal.UI.Admin
                             dataPanel.Visible = false;
                             errorPanel.Visible = true;
                             lblErrorMessage.Text = mes.Text;
+                            break;
                         }
                         else
                         {
@@ -338,7 +339,13 @@ namespace GalleTia.Portal.UI.Admin
         private string SubstringByPattern(string originalString, string pattern, int startSearchIndex )
         {
             int startPatternIndex = originalString.IndexOf(pattern);
-            int endPatternIndex = originalString.IndexOf(pattern, startSearchIndex);
+            int searchFrom = Math.Max(startSearchIndex, startPatternIndex + pattern.Length);
+            int endPatternIndex = searchFrom <= originalString.Length ? originalString.IndexOf(pattern, searchFrom) : -1;
+
+            if (startPatternIndex < 0 || endPatternIndex < 0)
+            {
+                return string.Empty;
+            }
 
             return originalString.Substring(startPatternIndex + pattern.Length, endPatternIndex - startPatternIndex - pattern.Length);
         }
@@ -357,6 +364,11 @@ namespace GalleTia.Portal.UI.Admin
         {
             int startPatternIndex = originalString.IndexOf(firstPattern);
             int endPatternIndex = originalString.IndexOf(secondPattern, startSearchIndex);
+
+            if (startPatternIndex < 0 || endPatternIndex < startPatternIndex + firstPattern.Length)
+            {
+                return string.Empty;
+            }
 
             return originalString.Substring(startPatternIndex + firstPattern.Length, endPatternIndex - startPatternIndex - firstPattern.Length);
         }
@@ -468,7 +480,7 @@ namespace GalleTia.Portal.UI.Admin
                     builder.Append("&EndDate=");
                     builder.Append(_filterParams.DateEnd);
                     builder.Append("&MessId=");
-                    builder.Append((string)DataBinder.Eval(e.Row.DataItem, "MessID"));
+                    builder.Append(HttpUtility.UrlEncode((string)DataBinder.Eval(e.Row.DataItem, "MessID")));
                     hlBlockReasons.NavigateUrl = builder.ToString();
 
                     builder.Remove(0, builder.Length);
