@@ -139,6 +139,8 @@ public partial class Admin_addgroup : System.Web.UI.Page
     {
         ArrayList arrList = new ArrayList();
         ArrayList arrList1 = new ArrayList();
+        try
+        {
         object[] arr1 = {
                             tbNote.Text, 
                             cbBillDefault.Checked,
@@ -165,6 +167,12 @@ public partial class Admin_addgroup : System.Web.UI.Page
         object[] arrNames = arrList.ToArray();
         arr1 = arrList1.ToArray();
         Serv.APIUpdateListXML(APIListType.ltUserGroup, ItemAttrs.ToXml("UserGroupList", "UserGroupItem", strGroupGuid, arrNames, arr1, true));
+        }
+        catch (Exception exc)
+        {
+            PageUI.SetInfo(lblInfo, exc.Message);
+            return false;
+        }
         return true;
     }
 
