@@ -159,7 +159,8 @@ public partial class Admin_atraf_time : TrafUI
                     strErr = Resources.tiportal.Form_SelectDate1;
                 }
             }
-            else if (d2.Month != d1.Month && d2.Day > 1)
+            else if ((d2.Month != d1.Month || d2.Year != d1.Year) && (d2.Day > 1 || d2.AddDays(-1).Month != d1.Month ||
+                d2.AddDays(-1).Year != d1.Year))
             {
                 strErr = Resources.tiportal.Form_SelectDate2;
             }
