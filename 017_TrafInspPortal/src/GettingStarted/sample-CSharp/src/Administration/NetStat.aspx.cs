@@ -42,8 +42,8 @@ public partial class Admin_NetStat : NetStatUI
         if ( TIIdentity.Current.PermLevel != APIPermLevel.PermLevelUser )
             ddListTypeRep.Enabled = false;
             FillElements(this);
-            base.OnLoad(e);
         }
+        base.OnLoad(e);
     }
 
     protected void ReportingControl_ButtonsClicked(object sender, System.EventArgs e)
@@ -76,7 +76,7 @@ public partial class Admin_NetStat : NetStatUI
     #region Protected methods
     protected override void InitParams()
     {
-        bool bFirstTypeRep = ddListTypeRep.SelectedIndex != 0;
+        bool bFirstTypeRep = ddListTypeRep.SelectedIndex != 0 || ddlUserGroup.SelectedIndex > 0;
         ddListTypeRep.SelectedIndex = 0;
         if (ddlUserGroup.Items.Count > 0)
             ddlUserGroup.SelectedIndex = 0;
