@@ -33,6 +33,7 @@ public partial class Admin_SMTPTrace : BasePage
         }
 
 
+        strMessId = Request.QueryString["MessId"];
         if (IsPostBack) return;
 
         ApplyDate12Options(this);
