@@ -43,6 +43,7 @@ public partial class Admin_AV : BasePages.BasePage
         }
         else
         {
+            strMessID = Request.QueryString["MessID"];
             if (IsPostBack)
                 return;
 
