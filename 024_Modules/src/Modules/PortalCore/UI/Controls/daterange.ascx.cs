@@ -14,7 +14,9 @@ namespace GalleTia.Portal.UI.Controls
             if (!IsPostBack)
             {
                 string s = DateTime.MinValue.ToShortTimeString();
-                string h = s.Substring(0, s.IndexOf(":"));
+                int hl = 0;
+                while (hl < s.Length && char.IsDigit(s[hl])) hl++;
+                string h = s.Substring(0, hl);
                 string z = null;
                 System.Globalization.CultureInfo ci = System.Threading.Thread.CurrentThread.CurrentCulture;
                 System.Globalization.DateTimeFormatInfo dtfi = System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat;
