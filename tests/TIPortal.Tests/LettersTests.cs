@@ -167,6 +167,9 @@ insert into AVLog(Time, UserGUID, Engine, Service, VirType, VirSubType, VirName,
             Assert.Contains($"10.0.0.1 MAIL FROM:<{m.Alice}> 250 OK 100 20 Accept 0 0", grid);
             Assert.Contains("10.0.0.1 DATA 250 queued 1200 20 Accept 0 0", grid);
             Assert.DoesNotContain(m.Carol, grid);
+            Report(browser, "btExportAll");                         // a post-back keeps to that message
+            Assert.Contains(Sheet(browser), r => r.Contains("250 queued"));
+            Assert.DoesNotContain(Sheet(browser), r => r.Contains("550 blocked"));
 
             // the whole period, by the period buttons of the page
             grid = Grid(Show(browser, "TraceLetters.aspx", m));

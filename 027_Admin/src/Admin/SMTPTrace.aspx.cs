@@ -34,6 +34,8 @@ public partial class Admin_SMTPTrace : BasePage
 			return;
 		}
 
+		strMessId = Request.QueryString["MessId"];
+
 		if( IsPostBack )
 		{
 			return;
