@@ -83,7 +83,7 @@ public partial class Admin_Users : System.Web.UI.Page, System.Web.SessionState.I
                 {
                     PriceTimeTitle.Text = Resources.tiportal.UserDefault_PriceTimeTitle + "<br/>(" + Resources.tiportal.UserDefault_PriceTimeInfo0 + ")";
                     PriceTimeTab1.Text = Resources.tiportal.UserDefault_PriceTimeTab1 + ", " + Resources.tiportal.UserDefault_PriceTimeTab1_0;
-                    PriceTimeTab2v.Text = TimeCount.ToString("#0.00") + " " + Resources.tiportal.Tarif_Hours;
+                    PriceTimeTab2v.Text = (ui.UiBillTime / 3600.0).ToString("#0.00") + " " + Resources.tiportal.Tarif_Hours;
                 }
                 else
                 {
@@ -191,7 +191,7 @@ public partial class Admin_Users : System.Web.UI.Page, System.Web.SessionState.I
 
             UserIDEMailTitle.Text = Resources.tiportal.UserDefault_UserIDEMailTitle;
             if (ui.UiUserEMail != null)
-                UserIDEMail.Text = ui.UiUserEMail.Replace(",", "<br/>");
+                UserIDEMail.Text = HttpUtility.HtmlEncode(ui.UiUserEMail).Replace(",", "<br/>");
             else
                 UserIDEMail.Text = "";
 
