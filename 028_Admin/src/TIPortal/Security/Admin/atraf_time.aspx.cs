@@ -175,6 +175,7 @@ public partial class Admin_atraf_time : TIPortal.TrafUI {
 
         if (drow != null && drow.Length > 0) {
           DataTable dtNew = dtData.Clone();
+          dtNew.TableName = li.Text;
           string strCol = "Interval";
 
           for (int i = 0; i < alIntervals.Count; i++) {
@@ -248,7 +249,7 @@ public partial class Admin_atraf_time : TIPortal.TrafUI {
   /// <param name="g">обьект Graphics контрола</param>
   /// <param name="masterPane">масштабный обьект</param>
   private void OnRenderGisto(ZedGraphWeb zgw, Graphics g, MasterPane masterPane) {
-    string strTitle = this.lbSelectedCounters.Items[this.igCntGraph].Text;
+    string strTitle = ((DataTable)this.dtDataArr[this.igCntGraph]).TableName;
     GraphPane myPane = masterPane[0];
     myPane.Border.IsVisible = false;
     myPane.IsFontsScaled = false;
