@@ -195,6 +195,13 @@ namespace TIPortal.Tests
             html = b.Click("btnSaveRule", new Form { ["tbExpr"] = "nofield" + t, ["cbBody"] = "", ["cbReceiver"] = "", ["cbSender"] = "", ["cbSubject"] = "" });
             Assert.Contains("All fields should be filled", html);
             Assert.Equal("2", site.Scalar($"select count(*) from AntiSpamRules where Expression like '%{t}'"));
+
+            // the selected last rule removed, moving up has nothing to move
+            html = b.Get("Admin/spamrules.aspx");
+            select = Regex.Match(Row(html, "last" + t), @"&#39;(Select\$\d+)&#39;").Groups[1].Value;
+            html = b.PostBack(new Form { ["__EVENTARGUMENT"] = select }, Target(html, "gvLst"));
+            b.PostBack(new Form(), Target(Row(html, "last" + t), "lbDelete"));
+            Assert.Contains("first" + t, b.Click("btnUpRule"));
             site.Sql($"delete from AntiSpamRules where Expression like '%{t}';");
         }
 

@@ -336,7 +336,7 @@ public partial class Admin_spamrules : BasePage
 
 	protected void btnUpRule_Click(object sender, EventArgs e)
 	{
-		if (gvLst.SelectedIndex > 0)
+		if (gvLst.SelectedIndex > 0 && gvLst.SelectedIndex < gvLst.Rows.Count)
 		{
 			string strID = (string)gvLst.SelectedDataKey[1];
 
