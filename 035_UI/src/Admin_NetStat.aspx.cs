@@ -41,9 +41,9 @@ public partial class Admin_NetStat : TIPortal.NetStatUI, System.Web.SessionState
 
             // заполняем все элементы пользовательскими значениями            
             base.FillElements(this);
-
-            base.OnLoad(e);
         }
+
+        base.OnLoad(e);
     }
 
     protected void ReportingControl_ButtonsClicked(object sender, EventArgs e)
