@@ -170,6 +170,7 @@ namespace GalleTia.Portal.UI.Admin {
                             dataPanel.Visible = false;
                             errorPanel.Visible = true;
                             lblErrorMessage.Text = msg.Text;
+                            break;
                         }
                         else {
                             ShowData();
@@ -286,12 +287,24 @@ namespace GalleTia.Portal.UI.Admin {
         }
         private string SubstringByPattern(string originalString, string pattern, int startSearchIndex) {
             int patternstart = originalString.IndexOf(pattern);
-            int patternEnd = originalString.IndexOf(pattern, startSearchIndex);
+            if ((patternstart < 0)) {
+                return string.Empty;
+            }
+            int patternEnd = originalString.IndexOf(pattern, Math.Max(startSearchIndex, (patternstart + pattern.Length)));
+            if ((patternEnd < 0)) {
+                return string.Empty;
+            }
             return originalString.Substring((patternstart + pattern.Length), (patternEnd - (patternstart + pattern.Length)));
         }
         private string SubstringByPattern(string originalString, string firstPattern, string secondPattern, int startSearchIndex) {
             int patternstart = originalString.IndexOf(firstPattern);
-            int patternEnd = originalString.IndexOf(secondPattern, startSearchIndex);
+            if ((patternstart < 0)) {
+                return string.Empty;
+            }
+            int patternEnd = originalString.IndexOf(secondPattern, Math.Max(startSearchIndex, (patternstart + firstPattern.Length)));
+            if ((patternEnd < 0)) {
+                return string.Empty;
+            }
             return originalString.Substring((patternstart + firstPattern.Length), (patternEnd - (patternstart + firstPattern.Length)));
         }
         
@@ -481,7 +494,9 @@ namespace GalleTia.Portal.UI.Admin {
             }
         }
         protected void ServerValidateSizeTextBoxesRange(object sender, System.Web.UI.WebControls.ServerValidateEventArgs args) {
-            if ((long.Parse(txtByteSizeFrom.Text) < long.Parse(txtByteSizeTo.Text))) {
+            long sizeFrom;
+            long sizeTo;
+            if ((long.TryParse(txtByteSizeFrom.Text, out sizeFrom) && long.TryParse(txtByteSizeTo.Text, out sizeTo) && (sizeFrom < sizeTo))) {
                 args.IsValid = true;
             }
             else {
