@@ -46,7 +46,7 @@ namespace GalleTia.Portal.UI.Admin
                 string funcOnClick = "function(){ SetLsts(); }";
                 foreach (TabPanel tabPanel in DataTabs.Tabs)
                 {
-                    DataTabs.Tabs[tabPanel.TabIndex].OnClientClick = funcOnClick;
+                    tabPanel.OnClientClick = funcOnClick;
                 }
                 nvBarG.InitControls(divNavBarG, ddlCurrPageG, lblCap1G, lblCap2G, btnStartG, btnPrevG, btnNextG, btnEndG, hfPages, hfCurrPage);
                 objectPerPage = 30;
@@ -157,7 +157,7 @@ namespace GalleTia.Portal.UI.Admin
             }
             else
             {
-                if (d2.Month != d1.Month && d2.Day > 1)
+                if ((d2.Month != d1.Month || d2.Year != d1.Year) && (d2.Day > 1 || d2.AddDays(-1).Month != d1.Month || d2.AddDays(-1).Year != d1.Year))
                 {
                     dateError = Resources.tiportal.Form_SelectDate2;
                 }
