@@ -261,7 +261,7 @@ namespace ASP {
             pane.Border.IsVisible = false;
             pane.IsFontsScaled = false;
             if (dtData != null && dtData.Rows.Count > 0) {
-                string strGuid = iMaxCount == 1 ? ddlUser.SelectedValue : ddlUser.Items[igCntGraph++ + 1].Value;
+                string strGuid = IsOneUser ? ddlUser.SelectedValue : ddlUser.Items[igCntGraph++ + 1].Value;
                 DataRow[] arrDR = dtData.Select("_GUID_GUID='" + strGuid.Replace("'", "''") + "'");
                 Color clrBack = Color.White;
                 pane.XAxis.Type = ZedGraph.AxisType.Date;
