@@ -43,6 +43,7 @@ public partial class Admin_AV : BasePages.BasePage
 			PageUI.PutNoInfo(lblNoInfo);
 			return;
 		}
+		strMessID = Request.QueryString["MessID"];
 		if (Page.IsPostBack)
 			return;
 
@@ -162,7 +163,7 @@ public partial class Admin_AV : BasePages.BasePage
 			dt = dt.ToLocalTime();
 			e.Row.Cells[0].Text = string.Format("<nobr>{0}</nobr>",(dt.ToShortDateString() + " " + dt.ToShortTimeString()));
 			string strUserName = (string) DataBinder.Eval(e.Row.DataItem, "DisplayName");
-			e.Row.Cells[1].Text = strUserName;
+			e.Row.Cells[1].Text = Server.HtmlEncode(strUserName);
 			e.Row.Cells[2].Text = AVUtil.AVEngineTypeAsString((AVUtil.TAVEngineType)(int.Parse((string) DataBinder.Eval(e.Row.DataItem, "Engine"))));
             e.Row.Cells[3].Text = AVUtil.AVServiceTypeAsString((TrafInsp.TAVServiceType)(int.Parse((string)DataBinder.Eval(e.Row.DataItem, "Service"))));
             e.Row.Cells[4].Text = AVUtil.VirTypeAsString((AVUtil.TAVVirType)(int.Parse((string)DataBinder.Eval(e.Row.DataItem, "VirType"))));
