@@ -248,6 +248,9 @@ namespace TIPortal.Tests
             Assert.Contains("Final date", text);                    // Form_SelectDate2
             Assert.DoesNotContain("Total :", text);
 
+            text = ShowTraffic(b, "10/15/2026", "12/01/2026", "1");   // two months, up to the first
+            Assert.Contains("Final date", text);
+
             text = ShowTraffic(b, "11/15/2026", "12/01/2026", "1");   // up to the first of the next month
             Assert.Contains("Total : 6.00 2.50", text);
         }

@@ -173,7 +173,7 @@ public partial class User_traff : BasePages.BaseUserPage
                     (dtEnd.Month != dtStart.Month && (dtEnd.Day > 1 || dtStart.Day < dtEnd.AddDays(-1).Day)))
                     strInfo = Resources.tiportal.Form_SelectDate1;
             }
-            else if (dtEnd.Month != dtStart.Month && dtEnd.Day > 1)
+            else if ((dtEnd.Month != dtStart.Month || dtEnd.Year != dtStart.Year) && (dtEnd.Day > 1 || dtEnd.AddDays(-1).Month != dtStart.Month || dtEnd.AddDays(-1).Year != dtStart.Year))
                 strInfo = Resources.tiportal.Form_SelectDate2;
             if (strInfo != null)
             {
