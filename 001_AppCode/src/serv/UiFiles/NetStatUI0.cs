@@ -471,7 +471,7 @@ namespace TIPortal
             //Событие клика по хосту
             string url = PageUI.GetLinkString(host, pp);
             HyperLink hlHost = new HyperLink();
-            hlHost.Text = host;
+            hlHost.Text = HttpUtility.HtmlEncode(host);
             hlHost.NavigateUrl = url;
             hlHost.Target = "_blank";
             e.Row.Cells[2].Controls.Add(hlHost);
