@@ -85,6 +85,7 @@ namespace GalleTia.Portal.UI.Admin
                         dataPanel.Visible = false;
                         errorPanel.Visible = true;
                         lblErrorMessage.Text = mes.Text;
+                        break;
                     }
                     else
                     {
