@@ -68,6 +68,7 @@ namespace GalleTia.Portal.UI.Admin
                         dataPanel.Visible = false;
                         errorPanel.Visible = true;
                         lblErrorMessage.Text = msg.Text;
+                        break;
                     }
                     else
                     {
