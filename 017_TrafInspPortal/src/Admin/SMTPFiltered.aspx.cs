@@ -32,6 +32,8 @@ public partial class Admin_SMTPFiltered : BasePages.BasePage, IRequiresSessionSt
             return;
         }
 
+        // MessId может быть только в запросе
+        strMessId = Request.QueryString["MessId"];
         // Если запрос первый, устанавливаем данные
         if (!IsPostBack)
         {
@@ -58,8 +60,6 @@ public partial class Admin_SMTPFiltered : BasePages.BasePage, IRequiresSessionSt
             }
             else InitParams();
             base.OnLoad(e);
-            // MessId может быть только в запросе
-            strMessId = Request.QueryString["MessId"];
             if (!String.IsNullOrEmpty(strMessId))
                 ShowRep();
         }
