@@ -28,6 +28,7 @@ namespace GalleTia.Portal.UI.Admin
                 divCntx.Visible = false;
                 PageUI.PutNoInfo(lblNoInfo); return;
             }
+            _messageID = Request.QueryString["MessID"];
             if (Page.IsPostBack) return;
 
             lblParam.Text = Resources.tiportal.Form_ParamTitle;
@@ -59,7 +60,6 @@ namespace GalleTia.Portal.UI.Admin
                     ShowRep();
                 }
             }
-            _messageID = Request.QueryString["MessID"];
             if (!string.IsNullOrEmpty(_messageID))
             {
                 ShowRep();
