@@ -61,7 +61,6 @@ public partial class Admin_SMTPTrace : BasePage
 
 		base.OnLoad( e );
 
-		strMessId = Request.QueryString["MessId"];
 		if( !string.IsNullOrEmpty( strMessId ) )
 		{
 			ShowRep();

@@ -78,7 +78,6 @@ public partial class Admin_AV : BasePages.BasePage
 			ddlUser.SelectedValue = UserID;
 			ShowRep();
 		}
-        strMessID = Request.QueryString["MessID"];
         if (!string.IsNullOrEmpty(strMessID))
         {
             ShowRep();
