@@ -24,27 +24,25 @@ namespace SerializableControls
 
         public SerialListBox(SerializationInfo info, StreamingContext context)
         {
-            string str3;
-            string str = info.GetString("ItemList");
-            char[] separator = new char[] { ';' };
-            string[] strArray = str.Split(separator);
+            string typeList;
+            string[] itemTexts = info.GetString(cstrItemList).Split(';');
             base.Items.Clear();
-            for (int i = 0; i < (strArray.Length - 1); i++)
+            for (int i = 0; i < (itemTexts.Length - 1); i++)
             {
-                string str2 = strArray[i];
-                string @string = info.GetString("Item-Value-" + str2);
-                if (HasEntry(info, "Attr-TypeList-" + str2) && !string.IsNullOrEmpty(str3 = info.GetString("Attr-TypeList-" + str2)))
+                string itemText = itemTexts[i];
+                string itemValue = info.GetString(cstrItemValue + itemText);
+                if (HasEntry(info, cstrAttrTypeList + itemText) && !string.IsNullOrEmpty(typeList = info.GetString(cstrAttrTypeList + itemText)))
                 {
-                    ListItem item = new ListItem(str2, @string);
-                    item.Attributes.Add("TypeList", str3);
+                    ListItem item = new ListItem(itemText, itemValue);
+                    item.Attributes.Add("TypeList", typeList);
                     base.Items.Add(item);
                 }
                 else
                 {
-                    base.Items.Add(new ListItem(str2, @string));
+                    base.Items.Add(new ListItem(itemText, itemValue));
                 }
             }
-            base.SelectedIndex = info.GetInt32("SelItem");
+            base.SelectedIndex = info.GetInt32(cstrSelItem);
         }
 
         private static bool HasEntry(SerializationInfo info, string name)
@@ -61,19 +59,19 @@ namespace SerializableControls
 
         public void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            string value = "";
+            string itemTexts = "";
             foreach (ListItem item in base.Items)
             {
-                value = value + item.Text + ";";
-                info.AddValue("Item-Value-" + item.Text, item.Value);
-                string strAttr = item.Attributes["TypeList"];
-                if (!string.IsNullOrEmpty(strAttr))
+                itemTexts = itemTexts + item.Text + ";";
+                info.AddValue(cstrItemValue + item.Text, item.Value);
+                string typeList = item.Attributes["TypeList"];
+                if (!string.IsNullOrEmpty(typeList))
                 {
-                    info.AddValue("Attr-TypeList-" + item.Text, strAttr);
+                    info.AddValue(cstrAttrTypeList + item.Text, typeList);
                 }
             }
-            info.AddValue("ItemList", value);
-            info.AddValue("SelItem", base.SelectedIndex);
+            info.AddValue(cstrItemList, itemTexts);
+            info.AddValue(cstrSelItem, base.SelectedIndex);
         }
     }
 
@@ -100,17 +98,16 @@ namespace SerializableControls
                     XmlNode node = list[i];
                     XmlAttributeCollection attributes = list[i].Attributes;
                     ListItem item = new ListItem(node.ChildNodes[0].InnerText, node.ChildNodes[1].InnerText);
-                    foreach (string str in Attributes)
+                    foreach (string attributeName in Attributes)
                     {
-                        if (attributes[str] != null)
+                        if (attributes[attributeName] != null)
                         {
-                            item.Attributes.Add(str, attributes[str].Value);
+                            item.Attributes.Add(attributeName, attributes[attributeName].Value);
                         }
                     }
                     lb.Items.Add(item);
                 }
-                XmlNode documentElement = document.DocumentElement;
-                lb.SelectedIndex = int.Parse(documentElement.Attributes["SelItem"].Value);
+                lb.SelectedIndex = int.Parse(document.DocumentElement.Attributes[cstrSelItem].Value);
             }
         }
 
@@ -120,32 +117,32 @@ namespace SerializableControls
             if (lb.Items.Count > 0)
             {
                 XmlDocument document = new XmlDocument();
-                XmlNode parentNode = document.CreateNode(XmlNodeType.Element, "Items", null);
-                XmlAttribute attribute = document.CreateAttribute("SelItem");
+                XmlNode itemsNode = document.CreateNode(XmlNodeType.Element, cstrItems, null);
+                XmlAttribute selItemAttribute = document.CreateAttribute(cstrSelItem);
                 foreach (ListItem item in lb.Items)
                 {
-                    XmlNode node2 = document.CreateNode(XmlNodeType.Element, "Item", null);
-                    XmlNode newChild = document.CreateNode(XmlNodeType.Element, "Text", null);
-                    newChild.InnerText = item.Text;
-                    XmlNode node5 = document.CreateNode(XmlNodeType.Element, "Value", null);
-                    node5.InnerText = item.Value;
-                    node2.AppendChild(newChild);
-                    node2.AppendChild(node5);
-                    foreach (string str2 in Attributes)
+                    XmlNode itemNode = document.CreateNode(XmlNodeType.Element, cstrItem, null);
+                    XmlNode textNode = document.CreateNode(XmlNodeType.Element, cstrText, null);
+                    textNode.InnerText = item.Text;
+                    XmlNode valueNode = document.CreateNode(XmlNodeType.Element, cstrValue, null);
+                    valueNode.InnerText = item.Value;
+                    itemNode.AppendChild(textNode);
+                    itemNode.AppendChild(valueNode);
+                    foreach (string attributeName in Attributes)
                     {
-                        string str = item.Attributes[str2];
-                        if (!string.IsNullOrEmpty(str))
+                        string attributeValue = item.Attributes[attributeName];
+                        if (!string.IsNullOrEmpty(attributeValue))
                         {
-                            XmlAttribute node = document.CreateAttribute(str2);
-                            node.Value = str;
-                            node2.Attributes.Append(node);
+                            XmlAttribute attributeNode = document.CreateAttribute(attributeName);
+                            attributeNode.Value = attributeValue;
+                            itemNode.Attributes.Append(attributeNode);
                         }
                     }
-                    parentNode.AppendChild(node2);
+                    itemsNode.AppendChild(itemNode);
                 }
-                attribute.Value = lb.SelectedIndex.ToString();
-                parentNode.Attributes.Append(attribute);
-                outerXml = parentNode.OuterXml;
+                selItemAttribute.Value = lb.SelectedIndex.ToString();
+                itemsNode.Attributes.Append(selItemAttribute);
+                outerXml = itemsNode.OuterXml;
             }
             return outerXml;
         }
