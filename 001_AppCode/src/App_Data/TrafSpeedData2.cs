@@ -89,7 +89,7 @@ namespace TIDataObjects
                 {
                     grGuidCond = "OwnerGroup in (" + strUList + ")";
                 }
-                strUList = string.Concat(new object[] { "Select GUID from UsersAndGroups where ", this._dc.WhereServerID(), " and ", grGuidCond, " and IsGroup=0", "/* and IsAccGroup=0*/" });
+                strUList = "Select GUID from UsersAndGroups where " + this._dc.WhereServerID() + " and " + grGuidCond + " and IsGroup=0" + "/* and IsAccGroup=0*/";
             }
             if (IsForGroup == 0)
             {
