@@ -313,7 +313,7 @@ namespace TIPortal.Tests
         {
             string group = AddGroup("p34 group");
             string erin = AddUser("p34erin", group, "10.3.4.1");
-            site.Sql($"update Users set Balance = 42.5, Currency = 'RUB', StartActiveSession = '2024-03-05 09:30:00' where GUID = '{erin}';");
+            site.Sql($"update Users set Balance = 42.5, Currency = 'RUB', StartActiveSession = '2024-03-05 12:00:00' where GUID = '{erin}';");
             AddUser("p34frank", group);
             site.Sql($"insert into AccGroups(GUID, DisplayName, Balance, Currency) values('{NewGuid()}', 'p34acc', 12, 'RUB');");
 
