@@ -230,6 +230,7 @@ namespace TIPortal
 					{
 						ci = culture;
 						bFound = true;
+						break;
 					}
 				}
 				//Using English by default if no culture corresponded to specific language was found
