@@ -112,7 +112,12 @@ namespace TIPortal.Tests
             string login = Unique("adm");
             site.AddAdmin(login, "pw");
             var admin = site.Browser().Login(login, "pw");
+            // a group marked for deletion is no choice
+            string kept = AddGroup(Unique("p51grp")), deleted = AddGroup(Unique("p51del"));
+            site.Sql($"insert into AdvAttrValues(ObjGUID, AttrGUID, Value) values('{deleted}', '{{8B33AF25-734A-4F64-985A-BF5FE64D6006}}', '1');");
             admin.Get("Admin/Add_cash.aspx");
+            Assert.Contains(kept, admin.Html);
+            Assert.DoesNotContain(deleted, admin.Html);
             admin.Click("btnSelect", F("ddlAccounts", user));
             Assert.Equal("80.00 RUB", Span(admin.Html, "lblBalance"));
 

@@ -78,6 +78,8 @@ public class TarGroupsData
                 ITrafInspAdmin svc = TIIdentity.Current.TIService();
                 _accRes.TarGrDisplayName = svc.ItemNameByGUID(TrafInsp.APIListType.APIListTypeUserGroupList, GroupID);
                 _accRes.TarGrATarLabel = GetAdvAttrVal(svc.GetAdvAttr(GroupID, true, true), aTarLabelGUID);
+                if (GetAdvAttrVal(svc.GetAdvAttr(GroupID, true, true), aDelGUID) == "1")
+                    _accRes.TarGrDisplayName = Resources.boportal.Tarif_MarkedDeleted;
             }
             else
             {
@@ -104,6 +106,8 @@ public class TarGroupsData
             {
                 _accRes.TarGrDisplayName = Serv.ItemNameByGUID(TrafInsp.APIListType.APIListTypeUserGroupList, GroupID);
                 _accRes.TarGrATarLabel = GetAdvAttrVal(Serv.GetAdvAttr(GroupID, true, true), aTarLabelGUID);
+                if (GetAdvAttrVal(Serv.GetAdvAttr(GroupID, true, true), aDelGUID) == "1")
+                    _accRes.TarGrDisplayName = Resources.boportal.Tarif_MarkedDeleted;
             }
             else
             {
