@@ -301,6 +301,12 @@ insert into AVLog(Time, UserGUID, Engine, Service, VirType, VirSubType, VirName,
             Assert.Equal("The reason", rows[1][6].Trim());
             Assert.Equal("Virus", rows[0][6].Trim());
             Assert.Equal("Sent", rows[2][6].Trim());
+
+            // the sort by a column of the grid holds for the export of the page
+            Show(browser, m, new() { ["txtSubject"] = m.Tag });
+            browser.PostBack(new Dictionary<string, string> { ["__EVENTARGUMENT"] = "Sort$Sender" }, "ctl00$ContentPlaceHolder1$gridView");
+            Report(browser, "btExportCurrent");
+            Assert.Equal(new[] { m.Alice, m.Alice, m.Carol }, Sheet(browser, "The sender").Select(r => r[0]));
         }
 
         [Fact]

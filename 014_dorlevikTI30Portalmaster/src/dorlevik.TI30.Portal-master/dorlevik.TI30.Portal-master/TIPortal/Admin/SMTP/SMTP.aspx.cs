@@ -74,6 +74,7 @@ namespace GalleTia.Portal.UI.Admin
         protected void btBuildReport_Click(object sender, EventArgs e)
         {
             _isGridSorting = false;
+            ViewState.Remove("GridSortExpression");
             Go();            
         }
 
@@ -225,6 +226,13 @@ namespace GalleTia.Portal.UI.Admin
                 _sortParams.SortDirection = sortDirection.ToString();
                 _sortParams.SortExpression = _sortExpression;
             }
+            else if (ViewState["GridSortExpression"] != null)
+            {
+                //сортировка по столбцу грида держится в показанном направлении до построения нового отчета
+                sortDirection = _lastSortDirection;
+                _sortParams.SortDirection = sortDirection.ToString();
+                _sortParams.SortExpression = (string)ViewState["GridSortExpression"];
+            }
             else
             {
                 switch (ddlLettersSortType.SelectedIndex)
@@ -324,6 +332,7 @@ namespace GalleTia.Portal.UI.Admin
             _isGridSorting = true;
             _sortExpression = e.SortExpression;
             _sortDirection = e.SortDirection.ToString();
+            ViewState["GridSortExpression"] = e.SortExpression;
             
         }
 
