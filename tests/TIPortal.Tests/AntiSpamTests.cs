@@ -320,6 +320,14 @@ namespace TIPortal.Tests
             Assert.Equal(2, rows.Count);
             var row = rows.Single(r => r[1] == "games." + t + ".test");
             Assert.Equal(new[] { "http://games." + t + ".test/play?a=1&b=2", "NetPolice", "p48u" + t, "Games", "Blocked", "Kids" }, row.Skip(2));
+
+            // the sort by a column of the grid holds for the export
+            site.Sql($"update RatingLog set Time = datetime(Time, '-1 second') where Host = 'games.{t}.test';");
+            b.Get("Admin/ContentRating.aspx");
+            b.Click("btBuildReport", new Form { ["txbHost"] = t + ".test" });
+            b.PostBack(new Form { ["__EVENTARGUMENT"] = "Sort$Host" }, Target(b.Html, "gridView"));
+            xls = b.PostBack(new Form(), Target(b.Html, "btExportAll"));
+            Assert.True(xls.IndexOf("games." + t) < xls.IndexOf("news." + t));
         }
 
         [Fact]

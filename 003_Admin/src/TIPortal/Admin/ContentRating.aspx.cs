@@ -32,6 +32,7 @@ namespace GalleTia.Portal.UI.Admin
         protected void btBuildReport_Click(object sender, EventArgs e)
         {
             _isGridSorting = false;
+            ViewState.Remove("GridSortExpression");
             Go();
         }
 
@@ -136,6 +137,13 @@ namespace GalleTia.Portal.UI.Admin
                 _sortParams.SortDirection = sortDirection.ToString();
                 _sortParams.SortExpression = _sortExpression;
             }
+            else if (ViewState["GridSortExpression"] != null)
+            {
+                // сортировка по столбцу грида держится в показанном направлении до построения нового отчета
+                sortDirection = _lastSortDirection;
+                _sortParams.SortDirection = sortDirection.ToString();
+                _sortParams.SortExpression = (string)ViewState["GridSortExpression"];
+            }
             else
             {
                 
@@ -221,6 +229,7 @@ namespace GalleTia.Portal.UI.Admin
             _isGridSorting = true;
             _sortExpression = e.SortExpression;
             _sortDirection = e.SortDirection.ToString();
+            ViewState["GridSortExpression"] = e.SortExpression;
             
         }
 
