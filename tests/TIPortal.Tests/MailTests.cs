@@ -340,6 +340,13 @@ insert into AVLog(Time, UserGUID, Engine, Service, VirType, VirSubType, VirName,
             var row = Sheet(browser, "Time").Single();
             Assert.Equal(new[] { m.UserName, "Kaspersky", "SMTP", "Virus", "Worm", "EICAR-" + m.Tag, "Disinfected", m.Alice }, row.Skip(1));
 
+            // opened for one letter, the export keeps to that letter
+            site.Sql($"insert into AVLog(Time, UserGUID, Engine, Service, VirType, VirSubType, VirName, Action, Src, SrcId) " +
+                $"values('{Time(m.Day, 13)}', '{m.User}', 6, 1, 1, 2, 'Other-{m.Tag}', 1, '{m.Carol}', '{Guid4()}');");
+            browser.Get($"Admin/AntiVirus.aspx?RepDate={m.Period1}&RepDateEnd={m.Period2}&GUID={m.User}&MessID={WebUtility.UrlEncode(m.Virus)}");
+            Report(browser, "btExportAll");
+            Assert.Equal("EICAR-" + m.Tag, Sheet(browser, "Time").Single()[6]);
+
             // a period without rows
             html = ShowAntivirus(browser, "AntiVirus.aspx", new Mail { Day = new DateTime(2001, 4, 8), User = m.User });
             Assert.Contains("There are no data", Content(html));
